@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using SimpleJSONDynamicTyping;
 using System.Linq.Expressions;
 
 public class AboutBoardController : MonoBehaviour

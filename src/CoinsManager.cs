@@ -3,7 +3,6 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Collections;
-using CodeStage.AntiCheat.Storage;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 

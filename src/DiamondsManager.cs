@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SimpleJSON;
-using Facebook.Unity;
 
 /// <summary>
 /// Owns the premium currency balance, pack grants, video-ad rewards and level unlock prices.

@@ -1,0 +1,90 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The UI effects the boards rest on, run by the frame loop as Unity would.</summary>
+public class EffectsTests : EngineTest
+{
+    [Fact]
+    public void ScaleAnimHidesToZeroAndSwitchesItselfOff()
+    {
+        var go = new GameObject("popup");
+        go.transform.localScale = new Vector3(2, 2, 2);
+        var anim = go.AddComponent<ScaleAnim>();
+        anim.disableObjectOnHide = true;
+        Engine.Step();
+        Assert.False(anim.enabled);
+
+        anim.Hide();
+        Engine.Run(1f);
+        Assert.Equal(Vector3.zero, anim.transform.localScale);
+        Assert.False(anim.enabled);
+        Assert.False(anim.gameObject.activeSelf);
+
+        anim.Show();
+        Engine.Run(2f);
+        Assert.Equal(new Vector3(2, 2, 2), anim.transform.localScale);
+        Assert.True(anim.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GuiTextAnimFadesOutIgnoringTimeScale()
+    {
+        var text = Make<Text>();
+        text.color = new Color(1, 1, 1, 1);
+        var anim = text.gameObject.AddComponent<GuiTextAnim>();
+        Time.timeScale = 0f;
+        anim.Hide();
+        Engine.Run(0.2f);
+        Assert.True(text.color.a > 0f && text.color.a < 1f);
+        Engine.Run(2f);
+        Assert.Equal(0f, text.color.a);
+        Assert.False(text.enabled);
+        Assert.False(anim.enabled);
+    }
+
+    [Fact]
+    public void DimmerAnimReachesThreeQuartersAlphaThenClears()
+    {
+        var dimmer = Make<DimmerAnim>();
+        var rend = dimmer.gameObject.AddComponent<MeshRenderer>();
+        Engine.Step();
+        Assert.Same(dimmer, DimmerAnim.Instance);
+        dimmer.Anim(true);
+        Engine.Run(2f);
+        Assert.Equal(0.75f, rend.material.color.a);
+        Assert.False(dimmer.enabled);
+
+        dimmer.Anim(false);
+        Engine.Run(2f);
+        Assert.Equal(0f, rend.material.color.a);
+        Assert.False(rend.enabled);
+    }
+
+    [Fact]
+    public void TimeClockCountdownEndsAfterItsStepsAndCancelStopsIt()
+    {
+        var clock = Make<TimeClock>();
+        clock.clockFace = new GameObject("face").transform;
+        clock.clockFace.SetParent(clock.transform);
+        clock.clockFace.localPosition = new Vector3(0, 0, 1);
+        bool over = false;
+        clock.OnCountdownOver = () => over = true;
+        Engine.Step();
+
+        // 1 s in steps of fixedDeltaTime (0.02 s), each waiting two 1/60 s frames.
+        clock.StartCountDown(1f);
+        Engine.Run(1.5f);
+        Assert.False(over);
+        Engine.Run(0.25f);
+        Assert.True(over);
+        Assert.False(clock.running);
+
+        over = false;
+        clock.StartCountDown(1f);
+        Engine.Run(0.5f);
+        clock.CancelCountdown();
+        Engine.Run(3f);
+        Assert.False(over);
+    }
+}

@@ -639,7 +639,7 @@ public static class BELNERENInfocCalls {
     }
 
     // dancingball_games_purchase
-    public static void Purchase(PurchaseItem item, PurchaseAction action, Scene scene, string remark, int order_time, string order_token, string order_signature) {
+    public static void Purchase(PurchaseItem item, PurchaseAction action, Scene scene, string remark = "", int order_time = 0, string order_token = "", string order_signature = "") {
         // The scene is passed in by the caller. GetPurchaseScene is the helper that works out
         // which screen a purchase came from.
         Dictionary<string, string> keyValuePairs = new Dictionary<string, string>();

@@ -124,7 +124,7 @@ public class EnergyManager : MonoBehaviour
 
         // A bought unlimited pack wins over any saved count, and the count is not loaded in that
         // case.
-        if (GameDataManager.GetInt(GameDataManager.PrefsType.energyInfinite, 0) == 1)
+        if (GameDataManager.GetInt(GameDataManager.PrefsType.energyInfinite, 0) == 1 || InfiniteEnergyEndTime > GetNowSeconds())
         {
             ChangeState(State.infinite);
             return;
@@ -289,7 +289,7 @@ public class EnergyManager : MonoBehaviour
 	{
 		// This checks for 100 diamonds, not PRIZE_FOR_REFILL_WITH_DIAMONDS, so the button can show
 		// or hide differently from the actual purchase check.
-		return ParametersFromConfig.SHOW_REFILL_BY_DIAMONDS && MissionsManager.Instance.HasMoney(100) && (ParametersFromConfig.GAME_START_ENERGY - CurrentEnergy) >= ParametersFromConfig.NUMBER_OF_BALLS_REFILL_BY_DIAMONDS;
+		return ParametersFromConfig.SHOW_REFILL_BY_DIAMONDS && DiamondsManager.Instance.HasMoney(100) && (ParametersFromConfig.GAME_START_ENERGY - CurrentEnergy) >= ParametersFromConfig.NUMBER_OF_BALLS_REFILL_BY_DIAMONDS;
 	}
 
     #endregion
@@ -341,8 +341,23 @@ public class EnergyManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The lives text that CurrentEnergy writes, e.g. "3/5".
+	/// </summary>
+	public string GetCurrentEnerdyCounterString()
+	{
+		return CurrentEnergy + "/" + ParametersFromConfig.GAME_START_ENERGY;
+	}
+
+	public void HandleShow()
+	{
+		UpdateBoard();
+	}
+
 	public bool HasEnergy()
 	{
+		EndInfiniteEnergy24hIfOver();
+
 		if (currentState == State.infinite)
 		{
 			if (debug) Debug.LogError("HasEnergy = true (infinite)");
@@ -472,6 +487,9 @@ public class EnergyManager : MonoBehaviour
 		{
 			Init();
 		}
+
+		if (!pause)
+			EndInfiniteEnergy24hIfOver();
 
 		if (currentState == State.filling)
 		{
@@ -654,6 +672,42 @@ public class EnergyManager : MonoBehaviour
         UpdateBoard();
 	}
 
+	public void AddEnergyStarterPackBuy()
+	{
+		AddEnergyIAppBuy();
+	}
+
+	/// <summary>
+	/// Unix time at which the pro pack's 24 hours of infinite lives end; 0 when none were bought.
+	/// </summary>
+	private int InfiniteEnergyEndTime
+	{
+		get { return GameDataManager.PlayerPrefsGetInt("infiniteEnergyEndTime", 0); }
+		set { GameDataManager.PlayerPrefsSetInt("infiniteEnergyEndTime", value); }
+	}
+
+	public void InfiniteEnergy24hProPackBuy()
+	{
+		if (bypassEnergyManager) return;
+
+		InfiniteEnergyEndTime = GetNowSeconds() + 24 * 3600;
+		ChangeState(State.infinite);
+		UpdateBoard();
+	}
+
+	/// <summary>
+	/// After the pro pack's 24 hours the saved count is loaded again.
+	/// </summary>
+	private void EndInfiniteEnergy24hIfOver()
+	{
+		if (currentState == State.infinite && InfiniteEnergyEndTime != 0 && InfiniteEnergyEndTime <= GetNowSeconds()
+			&& GameDataManager.GetInt(GameDataManager.PrefsType.energyInfinite, 0) != 1)
+		{
+			InfiniteEnergyEndTime = 0;
+			Init();
+		}
+	}
+
 	public void AddEnergyBuy5For100Diamonds()
 	{
         if (bypassEnergyManager) return;
@@ -665,7 +719,7 @@ public class EnergyManager : MonoBehaviour
 
         // If the player cannot pay, nothing is granted and nothing is spent. The tap event is
         // still logged.
-        if (!MissionsManager.Instance.HasMoney(cost))
+        if (!DiamondsManager.Instance.HasMoney(cost))
 		{
 			return;
 		}
@@ -696,7 +750,7 @@ public class EnergyManager : MonoBehaviour
 		EventManager.TrackGAEvent(EventManager.GAEventType.ScrEnergy_Diamonds_Purchased);
 		EventManager.LogResourcessEvent(GACurrencyDef.diamonds, GAResourceFlowType.Sink, EventManager.ResourceItemType.Energy_Buy, EventManager.ResourceItemID.Energy_Buy, cost);
 
-		MissionsManager.Instance.SpendMoney(cost);
+		DiamondsManager.Instance.SpendMoney(cost);
         ExponeaManager.Instance.TrackVirtualPaymentEvent("Buy Energy For Diamonds", ExponeaManager.CauseOfResourcesSpend.energy_board, cost, ExponeaManager.TypeOfResourcesSpend.diamonds);
 
         UpdateBoard();

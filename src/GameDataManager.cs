@@ -77,6 +77,12 @@ public class GameDataManager : MonoBehaviour
         chestToOpen,
         exp,
         missionChangeIntervalBrickIndex,
+
+        coins,
+        keys,
+        goldKeys,
+        revivals,
+        lastReviveDailyBonusDateString,
     }
 
     public enum ApplicationLaunchType {
@@ -91,6 +97,16 @@ public class GameDataManager : MonoBehaviour
     /// until GetApplicationLaunchType resolves it.
     /// </summary>
     public static ApplicationLaunchType applicationLaunchType = ApplicationLaunchType.notDetermined;
+
+    /// <summary>
+    /// Raised after every stored value was removed, so the managers reload their balances.
+    /// </summary>
+    public static event System.Action DeletePrefsAfterLogOut;
+
+    /// <summary>
+    /// The dark-mode variant of a level keeps its own values under the same keys with this added.
+    /// </summary>
+    public const string DarkPrefsSuffix = "dark";
 
     // Use this for initialization
     void Start()
@@ -178,6 +194,10 @@ public class GameDataManager : MonoBehaviour
             case PrefsType.chestToOpen:
             case PrefsType.exp:
             case PrefsType.missionChangeIntervalBrickIndex:
+            case PrefsType.coins:
+            case PrefsType.keys:
+            case PrefsType.goldKeys:
+            case PrefsType.revivals:
 
                 PlayerPrefsSetInt(type.ToString(), val);
                 break;
@@ -215,6 +235,10 @@ public class GameDataManager : MonoBehaviour
             case PrefsType.chestToOpen:
             case PrefsType.exp:
             case PrefsType.missionChangeIntervalBrickIndex:
+            case PrefsType.coins:
+            case PrefsType.keys:
+            case PrefsType.goldKeys:
+            case PrefsType.revivals:
 
                 return PlayerPrefsGetInt(type.ToString(), defVal);
             default:
@@ -235,6 +259,7 @@ public class GameDataManager : MonoBehaviour
                 break;
             case PrefsType.missionsData:
             case PrefsType.lastUsedMissions:
+            case PrefsType.lastReviveDailyBonusDateString:
                 PlayerPrefsSetString(type.ToString(), val);
                 break;
 
@@ -252,6 +277,7 @@ public class GameDataManager : MonoBehaviour
                 return PlayerPrefsGetString(type.ToString(), defVal);
             case PrefsType.missionsData:
             case PrefsType.lastUsedMissions:
+            case PrefsType.lastReviveDailyBonusDateString:
 
                 return PlayerPrefsGetString(type.ToString(), defVal);
 
@@ -267,7 +293,7 @@ public class GameDataManager : MonoBehaviour
     public bool IsLevelUnlocked(int levelID)
     {
         // Levels at index 0 and 1 count as unlocked without any stored flag.
-        if (LevelManager.Instance.GetLevelIndexFromLevelID(levelID) == 0 || LevelManager.Instance.GetLevelIndexFromLevelID(levelID) == 1) //first levels are always unlocked
+        if (LevelManager.Instance.GetLevelIndexWithLevelID(levelID) == 0 || LevelManager.Instance.GetLevelIndexWithLevelID(levelID) == 1) //first levels are always unlocked
             return true;
 
         // Either the temporary or the permanent flag unlocks a level. Only a stored value of
@@ -281,19 +307,34 @@ public class GameDataManager : MonoBehaviour
     }
 
 
-    public int GetLevelProgress(int levelID)
+    public bool IsLevelUnlockedPermanent(int levelID)
     {
-        return GetIntPerLevelPrefs(PrefsType.progress, LevelManager.Instance.GetLevelInfoWithID(levelID).prefsSuffix);
+        return GetIntPerLevelPrefs(PrefsType.levelUnlocked, LevelManager.Instance.GetLevelInfoWithID(levelID).prefsSuffix) == 1;
     }
 
-    public int GetLevelMaxCombo(int levelID)
+    public string GetLevelPrefsSuffix(int levelID, bool isDark)
     {
-        return GetIntPerLevelPrefs(PrefsType.maxCombo, LevelManager.Instance.GetLevelInfoWithID(levelID).prefsSuffix);
+        return LevelManager.Instance.GetLevelInfoWithID(levelID).prefsSuffix + (isDark ? DarkPrefsSuffix : string.Empty);
     }
 
-    public bool IsLevelPerfectCombo(int levelID)
+    public int GetLevelProgress(int levelID, bool isDark = false)
     {
-        return GetIntPerLevelPrefs(PrefsType.isPerfectCombo, LevelManager.Instance.GetLevelInfoWithID(levelID).prefsSuffix) == 1;
+        return GetIntPerLevelPrefs(PrefsType.progress, GetLevelPrefsSuffix(levelID, isDark));
+    }
+
+    public int GetLevelCrowns(int levelID, bool isDark = false)
+    {
+        return GetIntPerLevelPrefs(PrefsType.crowns, GetLevelPrefsSuffix(levelID, isDark));
+    }
+
+    public int GetLevelMaxCombo(int levelID, bool isDark = false)
+    {
+        return GetIntPerLevelPrefs(PrefsType.maxCombo, GetLevelPrefsSuffix(levelID, isDark));
+    }
+
+    public bool IsLevelPerfectCombo(int levelID, bool isDark = false)
+    {
+        return GetIntPerLevelPrefs(PrefsType.isPerfectCombo, GetLevelPrefsSuffix(levelID, isDark)) == 1;
     }
 
 
@@ -322,7 +363,7 @@ public class GameDataManager : MonoBehaviour
         // This treats 0 to GetLevelInfoLength - 1 as the level IDs.
         for (int i = 0; i < LevelManager.Instance.GetLevelInfoLength; i++)
         {
-            int lvlIndex = LevelManager.Instance.GetLevelIndexFromLevelID(i);
+            int lvlIndex = LevelManager.Instance.GetLevelIndexWithLevelID(i);
 
             // This unlocks every level up to one past the completed count. For example, with 3
             // levels completed, indexes 0 to 4 are unlocked. The method never clears a flag.
@@ -416,18 +457,29 @@ public class GameDataManager : MonoBehaviour
     public static void PlayerPrefsDeleteAll()
     {
         ObscuredPrefs.DeleteAll();
+        if (DeletePrefsAfterLogOut != null)
+            DeletePrefsAfterLogOut();
+    }
+
+    /// <summary>
+    /// Writes the stored values out now.
+    /// </summary>
+    public void Save()
+    {
+        ObscuredPrefs.Save();
     }
 
     /// <summary>
     /// All reads and writes go through ObscuredPrefs, so keys must be read back through these
-    /// wrappers.
+    /// wrappers. The flags of the callers' longer form select nothing here: every value is kept in
+    /// the same store.
     /// </summary>
-    public static void PlayerPrefsSetInt(string key, int val)
+    public static void PlayerPrefsSetInt(string key, int val, bool isGlobal = false)
     {
         ObscuredPrefs.SetInt(key, val);
     }
 
-    public static int PlayerPrefsGetInt(string key, int val)
+    public static int PlayerPrefsGetInt(string key, int val, bool isGlobal = false, bool forceUseLocalTime = false)
     {
         return ObscuredPrefs.GetInt(key, val);
     }

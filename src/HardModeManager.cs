@@ -46,7 +46,7 @@ public class HardModeManager : MonoBehaviour
     {
         // Subscribes only when hard mode is on; otherwise initialized stays false and Update does
         // nothing.
-        if (GameManager.Instance.useHardMode)
+        if (GameManager.Instance.UseHardMode)
         {
             LevelManager.Instance.OnLevelLoadIsDone += Initialize;
         }

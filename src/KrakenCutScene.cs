@@ -74,7 +74,7 @@ public class KrakenCutScene : MonoBehaviour
     public void Play()
     {
         // The simple animation runs only when the full scene is disabled and hard mode is off.
-        if (disableKrakenScene == true && !GameManager.Instance.useHardMode)
+        if (disableKrakenScene == true && !GameManager.Instance.UseHardMode)
         {
             anim.Play("Anim");
 
@@ -101,7 +101,7 @@ public class KrakenCutScene : MonoBehaviour
 
     public void SwitchPlayerNow()
     {
-        if (disableKrakenScene == true || GameManager.Instance.useHardMode)
+        if (disableKrakenScene == true || GameManager.Instance.UseHardMode)
             return;
 
         Debug.LogError("SwitchPlayerNow");

@@ -36,6 +36,10 @@ public class LevelInfo {
     /// </summary>
     [EnumFlags]
     public VideoTutorialController.TutorialClip tutorialClips;
+    /// <summary>
+    /// Per-level prefs keys end with the level id, e.g. "progress4".
+    /// </summary>
+    public string prefsSuffix { get { return ((int)levelID).ToString(); } }
     public string levelNameTranslated
     {
         get

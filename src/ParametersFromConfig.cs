@@ -152,6 +152,127 @@ public class ParametersFromConfig {
         }
     }
 
+    public static int COINS_AMOUNT_FOR_VIDEO_WATCH {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_COINS_AMOUNT_FOR_VIDEO_WATCH" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 2;
+        }
+    }
+    public static int VIDEO_ADS_FOR_DIAMONDS_AVAILABLE_DURING_ONE_DAY {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_VIDEO_ADS_FOR_DIAMONDS_AVAILABLE_DURING_ONE_DAY" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 5;
+        }
+    }
+    public static int VIDEO_ADS_FOR_KEYS_AVAILABLE_DURING_ONE_DAY {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_VIDEO_ADS_FOR_KEYS_AVAILABLE_DURING_ONE_DAY" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 5;
+        }
+    }
+    public static int NUMBER_OF_KEYS_ADD_BY_VIDEO {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_NUMBER_OF_KEYS_ADD_BY_VIDEO" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 2;
+        }
+    }
+    public static int HEARTS_AMOUNT_FOR_VIDEO_WATCH {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_HEARTS_AMOUNT_FOR_VIDEO_WATCH" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 1;
+        }
+    }
+    public static int VIDEO_ADS_FOR_REVIVALS_AVAILABLE_DURING_ONE_DAY {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_VIDEO_ADS_FOR_REVIVALS_AVAILABLE_DURING_ONE_DAY" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 5;
+        }
+    }
+    public static int DAILY_FREE_HEARTS {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_DAILY_FREE_HEARTS" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 5;
+        }
+    }
+    public static bool DISABLE_SPECIAL_OFFER {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return bool.Parse(PluginManager.GetRemoteParameter( "_GAME_DISABLE_SPECIAL_OFFER" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return false;
+        }
+    }
+    public static bool SHOW_THIS_TIME_ON_US {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return bool.Parse(PluginManager.GetRemoteParameter( "_GAME_SHOW_THIS_TIME_ON_US" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return true;
+        }
+    }
+    public static int MAX_REVIVES_PER_ONE_GAME_NEW {
+        get {
+            try {
+                if(PluginManager.IsPluginManagerReady) {
+                    return int.Parse(PluginManager.GetRemoteParameter( "_GAME_MAX_REVIVES_PER_ONE_GAME_NEW" ) );
+                }
+            }
+            catch(System.Exception) {
+            }
+            return 2;
+        }
+    }
+
 
     #endregion
 }

@@ -18,13 +18,23 @@ public class ParticlesManager : MonoBehaviour {
     public ParticlesText firstParticlesText;
     private ParticlesText[] particlesTextBuffer;
     public Transform diamondsAnimTarget;
+    public SpriteParticleAnim firstSpriteParticleAnim;
+    private SpriteParticleAnim[] spriteParticleAnimBuffer;
+    /// <summary>
+    /// Where the icons of each SpriteType fly to (indexed by the type): the balances in the top bar,
+    /// and their places on the boards that have no top bar.
+    /// </summary>
+    public Transform[] spriteAnimTargets;
+    public Transform[] spriteAnimTarget_boardsWithoutTopBar;
 
     private int diamondAnimBufferLength = 60;
     private int particlesTextBufferLength = 10;
+    private int spriteParticleAnimBufferLength = 30;
 
     private int bufforIndex = -1;
     private int diamondAnimbufforIndex = -1;
     private int particlesTextIndex = -1;
+    private int spriteParticleAnimIndex = -1;
 
 
     private void Awake() {
@@ -57,6 +67,18 @@ public class ParticlesManager : MonoBehaviour {
             particlesTextBuffer[i].transform.SetParent(transform);
         }
 
+        // SPRITE PARTICLE ANIMs
+        spriteParticleAnimBuffer = new SpriteParticleAnim[spriteParticleAnimBufferLength];
+        for(int i=0; i<spriteParticleAnimBufferLength; i++) {
+            if(i==0) { // 0
+                spriteParticleAnimBuffer[i] = firstSpriteParticleAnim;
+            }
+            else {
+                spriteParticleAnimBuffer[i] = ((GameObject)Instantiate(firstSpriteParticleAnim.gameObject)).GetComponent<SpriteParticleAnim>();
+            }
+            spriteParticleAnimBuffer[i].transform.SetParent(transform);
+        }
+
         // INITIATE
         for(int i=0; i<diamondAnimBufferLength; i++) {
             diamondAnimBuffer[i].Init();
@@ -65,6 +87,10 @@ public class ParticlesManager : MonoBehaviour {
         for(int i=0; i<particlesTextBufferLength; i++) {
             particlesTextBuffer[i].Init();
             particlesTextBuffer[i].Hide();
+        }
+        for(int i=0; i<spriteParticleAnimBufferLength; i++) {
+            spriteParticleAnimBuffer[i].Init();
+            spriteParticleAnimBuffer[i].Hide();
         }
     }
 
@@ -91,6 +117,14 @@ public class ParticlesManager : MonoBehaviour {
             diamondAnimbufforIndex = 0;
         }
         return diamondAnimBuffer[diamondAnimbufforIndex];
+    }
+
+    private SpriteParticleAnim GetSpriteParticleAnim() {
+        spriteParticleAnimIndex++;
+        if(spriteParticleAnimIndex >= spriteParticleAnimBuffer.Length) {
+            spriteParticleAnimIndex = 0;
+        }
+        return spriteParticleAnimBuffer[spriteParticleAnimIndex];
     }
 
     private ParticlesText GetParticlesText() {
@@ -241,6 +275,22 @@ public class ParticlesManager : MonoBehaviour {
         float playSoundVolume = Mathf.Clamp01((diamondsValue * 0.01f));
         if(playSound) {
             StartCoroutine(PlayDiamondSoundCor(playSoundVolume));
+        }
+    }
+
+
+    /// <summary>
+    /// Flies amount icons of the type to the balance of that type.
+    /// </summary>
+    public void ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType type, Vector3 startPosition, int amount) {
+        ShowSpriteParticleAnim(type, startPosition, spriteAnimTargets[(int)type].position, amount);
+    }
+
+    public void ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType type, Vector3 startPosition, Vector3 endPosition, int amount) {
+        for(int i=0; i<amount; i++) {
+            SpriteParticleAnim anim = GetSpriteParticleAnim();
+            anim.SetSprite(type);
+            anim.StartAnim(startPosition, endPosition);
         }
     }
 }

@@ -310,7 +310,7 @@ public class ReviveManager : MonoBehaviour
         // date.
         this.usedVideoAdsCounter = 0;
         LevelKeysManager.Instance.usedVideoAdsCounter = 0;
-        MissionsManager.Instance.missionBoardController.usedVideoAdsCounter = 0;
+        DiamondsManager.Instance.usedVideoAdsCounter = 0;
         LuckyBoxManager.Instance.luckyBoxVideoCounter = 0;
         LuckyBoxManager.Instance.luckyBoxForDiamondsCounter = 0;
         Shop.Instance.shopSilverTicketCounter = 0;
@@ -353,7 +353,7 @@ public class ReviveManager : MonoBehaviour
             case OkButtonAction.closeOnly:
                 // This grants at most once per instance, and only on the first launch after
                 // updating to 1.0.4, when the popup was opened from the top banner.
-                if (allowAddKey_104 && Application.version == "1.0.4" && GameDataManager.ApplicationLaunchType == GameDataManager.ApplicationLaunchTypes.firstLaunchAfterUpdate)
+                if (allowAddKey_104 && Application.version == "1.0.4" && GameDataManager.GetApplicationLaunchType == GameDataManager.ApplicationLaunchType.firstLaunchAfterUpdate)
                 {
                     allowAddKey_104 = false;
                     AddFreeKeys();

@@ -119,7 +119,7 @@ public class SceneDiamondsRewardManager : MonoBehaviour
         }
         int diamondsReward = diamondsRewardsValues[(int)type];
         ParticlesManager.Instance.ShowDiamondsAnim(particlesPosition, diamondsReward, true);
-        MissionsManager.Instance.missionBoardController.Diamonds += diamondsReward;
+        DiamondsManager.Instance.Diamonds += diamondsReward;
         switch (type)
         {
             case LevelDiamondRewardType.crown_1:

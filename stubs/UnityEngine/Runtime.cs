@@ -220,6 +220,14 @@ namespace UnityEngine
             if (file == null) return null;
             if (type.IsAssignableFrom(typeof(TextAsset)))
                 return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // An asset saved as JSON of its serialized fields.
+                ScriptableObject asset = ScriptableObject.CreateInstance(type);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
+                asset.name = Path.GetFileName(path);
+                return asset;
+            }
             return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object
@@ -234,12 +242,19 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.FindAll(typeof(T), true).Cast<T>().ToArray(); }
     }
 
-    /// <summary>Unity's JSON for plain serializable classes: public fields, enums as numbers.</summary>
+    /// <summary>Unity's JSON for plain serializable classes: public fields; enums read as names or numbers.</summary>
     public static class JsonUtility
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
         public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
+        public static void FromJsonOverwrite(string json, object target)
+        {
+            object read = JsonSerializer.Deserialize(json, target.GetType(), options);
+            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+                    f.SetValue(target, f.GetValue(read));
+        }
     }
 
     public static class WWW

@@ -20,6 +20,10 @@ public static class Program
     {
         Scene.Build();
         Engine.Step();
+        Scene.AfterStart();
+        // "autoplay": the debug autoplayer plays every level (Settings' autoplayer object).
+        if (args.Contains("autoplay"))
+            Settings.Instance.autoplayerObject.SetActive(true);
         Console.WriteLine("Ready. Commands: tap OBJECT METHOD [ARG], touch, wait SECONDS, pause, resume, show, quit");
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -72,6 +72,9 @@ public class GameManager : MonoBehaviour
             GameDataManager.SetInt(GameDataManager.PrefsType.FirstLaunchDay, GameTimer.Instance.GetNowDays());
 
         BoardManager.Instance.OnBoardShow += HandleOnBoardShow;
+        DetectAndroidPerformance.Instance.AdjustFramerate();
+        if (PluginsBinding.Instance.galmelorDebug)
+            DetectAndroidPerformance.Instance.PrintDetails();
 
         BELNERENProvider.InitBELNEREN();
         BELNERENInfocCalls.infocSessionID = realSessionNumber;

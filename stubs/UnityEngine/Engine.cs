@@ -227,6 +227,23 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
+        /// <summary>Like Unity's serializer, a script's serialized arrays, lists and
+        /// [Serializable] objects are never null: they start empty.</summary>
+        internal static void SerializedDefaults(Component c)
+        {
+            if (!(c is MonoBehaviour)) return;
+            foreach (FieldInfo f in Fields(c.GetType()))
+            {
+                if (!(f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) || f.GetValue(c) != null || f.IsInitOnly) continue;
+                Type t = f.FieldType;
+                if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(t));
+                else if (t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(string)
+                    && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(t));
+            }
+        }
+
         // Coroutines
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
@@ -442,7 +459,7 @@ namespace UnityEngine
                 foreach (object item in list) copy.Add(Remap(item, map));
                 return copy;
             }
-            if (type.IsValueType || type.IsSerializable || type.Namespace?.StartsWith("UnityEngine") == true)
+            if (type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace?.StartsWith("UnityEngine") == true)
             {
                 if (typeof(Delegate).IsAssignableFrom(type)) return null;
                 return CopyPlain(value, map);

@@ -77,10 +77,10 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            transform = new Transform();
+            transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(transform);
             Engine.Register(this);
-            foreach (Type t in types) AddComponent(t);
+            foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
         internal GameObject(string name, bool rect)
         {
@@ -108,6 +108,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Engine.SerializedDefaults(c);
             Attach(c);
             Engine.ComponentAdded(c);
             return c;

@@ -181,7 +181,7 @@ public static class Scene
             Type controller;
             var types = new List<Type> { typeof(GuiBoard) };
             if (controllers.TryGetValue(b, out controller)) types.Add(controller);
-            var board = Make(b + "Board", canvas.transform, types.ToArray());
+            var board = Make(controller != null ? controller.Name : b + "Board", canvas.transform, types.ToArray());
             var content = Make("Content", board.transform);
             var guiBoard = board.GetComponent<GuiBoard>();
             guiBoard.content = content;

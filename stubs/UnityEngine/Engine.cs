@@ -39,6 +39,8 @@ namespace UnityEngine
             Errors.Clear();
             Time.Reset();
             Input.Reset();
+            Random.InitState(1);
+            Application.OpenedURLs.Clear();
             PlayerPrefs.Reload();
         }
 

@@ -96,6 +96,8 @@ public static class Scene
 
         BuildLevelTemplates(root.transform);
         BuildBoards(root.transform);
+        message.transform.SetParent(Get<BoardManager>().boards[(int)BoardManager.Board.gameplay].transform, false);
+        tutorial.tutorialMessageAnim.disableObjectOnHide = true;
 
         foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true).ToList())
             Fill(c, 0);
@@ -119,7 +121,10 @@ public static class Scene
         var level = Make("LevelScene", prefabs, typeof(HardModeManager), typeof(FogColorController), typeof(CameraRotationControler));
         var bricks = Make("Bricks", level.transform);
         var scenery = Make("Scenery", level.transform);
-        Make("Rock", scenery.transform, typeof(MeshRenderer), typeof(MeshFilter));
+        var rockMaterial = new Material(Shader.Find("Custom/Unlit Color"));
+        rockMaterial.EnableKeyword("USE_COLOR");
+        Make("Rock", scenery.transform, typeof(MeshRenderer), typeof(MeshFilter)).GetComponent<MeshRenderer>().sharedMaterial = rockMaterial;
+        Make("Billboard", scenery.transform, typeof(LookAtCamera));
         var elements = Make("SceneElements", level.transform);
         Make("Fbx", elements.transform, typeof(SceneElementFbx), typeof(MeshRenderer), typeof(MeshFilter), typeof(DisableOnInvivibleHelper));
         Make("Decoration", level.transform, typeof(DisableInHardMode), typeof(EnableChildrenOnStart));
@@ -211,7 +216,8 @@ public static class Scene
         BuildDailyBonus(boards[(int)BoardManager.Board.dailyBonus]);
         BuildLuckyBox(boards[(int)BoardManager.Board.luckyBox]);
         var pause = Get<PauseBoardController>();
-        pause.myTxtAnim = Make("Countdown", boards[(int)BoardManager.Board.gameplay].content.transform, typeof(GuiRectAnim)).GetComponent<GuiRectAnim>();
+        pause.myTxtAnim = Make("Countdown", boards[(int)BoardManager.Board.pause].transform, typeof(GuiRectAnim)).GetComponent<GuiRectAnim>();
+        pause.myTxtAnim.hideImmediatelyAtAwake = pause.myTxtAnim.disableObjectOnHide = true;
         pause.myTxt0 = Make("CountdownTxt0", pause.myTxtAnim.transform, typeof(Text)).GetComponent<Text>();
         pause.myTxt1 = Make("CountdownTxt1", pause.myTxtAnim.transform, typeof(Text)).GetComponent<Text>();
     }

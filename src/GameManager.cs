@@ -149,7 +149,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// A missed or unneeded tap: a life is lost; the prelude level goes on by itself, otherwise
-    /// the continue board opens while revives are left, else the results board.
+    /// the continue board opens while revives are left (with a new player's gift over it), else
+    /// the results board.
     /// </summary>
     public void GameOver(ExponeaManager.EndLevelParameters.DeathCause cause)
     {
@@ -162,12 +163,7 @@ public class GameManager : MonoBehaviour
         EnergyManager.Instance.DecreaseEnergy();
         GameOverBoard.Instance.SaveRun(false);
 
-        if (NewPlayerGiftControler.Instance.NeedToAddAdditionalHearts() || NewPlayerGiftControler.Instance.CanShow())
-        {
-            continueGame = true;
-            BoardManager.Instance.SwitchBoard(BoardManager.Board.newPlayerFreeGift);
-        }
-        else if (currentLevelID == 2 && GameDataManager.Instance.GetLevelProgress(2, false) < 100)
+        if (currentLevelID == 2 && GameDataManager.Instance.GetLevelProgress(2, false) < 100)
         {
             continueGame = true;
             ContinueFromCheckpointController.Instance.ContinueInPreludeAutomatically();
@@ -176,6 +172,8 @@ public class GameManager : MonoBehaviour
         {
             continueGame = true;
             BoardManager.Instance.SwitchBoard(BoardManager.Board.continueFromCheckpoint);
+            if (NewPlayerGiftControler.Instance.NeedToAddAdditionalHearts() || NewPlayerGiftControler.Instance.CanShow())
+                BoardManager.Instance.SwitchBoard(BoardManager.Board.newPlayerFreeGift);
         }
         else
         {
@@ -246,6 +244,11 @@ public class GameManager : MonoBehaviour
                 break;
             case BoardManager.Board.gameplay:
                 SetPause(true);
+                break;
+            case BoardManager.Board.pause:
+                PauseBoardController pauseBoard = FindObjectOfType<PauseBoardController>();
+                if (!pauseBoard.countdownIsRunning)
+                    pauseBoard.StartCountdown();
                 break;
             case BoardManager.Board.continueFromCheckpoint:
                 ContinueFromCheckpointController.Instance.BackButton();

@@ -69,6 +69,7 @@ public class GameTimer : MonoBehaviour
     public void StopTimer()
     {
         running = false;
+        GameTime = 0f;
         DisableSlowDown();
     }
 

@@ -144,7 +144,7 @@ public class LevelManager : MonoBehaviour
     public EnergyTutorialController energyTutorial;
 
     /// <summary>
-    /// Loads the level's scene with its bricks from fromBrick on, ready to play.
+    /// Loads the level's scene with all its bricks, ready to play from fromBrick on.
     /// </summary>
     public void LoadLevel(int levelID, int fromBrick)
     {
@@ -166,24 +166,19 @@ public class LevelManager : MonoBehaviour
         {
             char step = depth < input.Length ? input[depth] : '0';
             inputTab[depth] = step != '0';
-            if (depth < fromBrick)
-            {
-                position += direction;
-                if (step == '1')
-                    direction = direction == Vector3.forward ? Vector3.right : Vector3.forward;
-                continue;
-            }
-
             Brick brick = Instantiate(brickTemplate, bricksParent);
             brick.gameObject.name = "Brick" + depth;
             brick.Build(depth, position, direction, step == '1', step == '2');
-            if (bricks.Count > 0)
-                bricks[bricks.Count - 1].nextBrick = brick;
-            bricks.Add(brick);
+            if (depth >= fromBrick)
+            {
+                if (bricks.Count > 0)
+                    bricks[bricks.Count - 1].nextBrick = brick;
+                bricks.Add(brick);
+            }
 
-            position += direction;
             if (step == '1')
                 direction = direction == Vector3.forward ? Vector3.right : Vector3.forward;
+            position += direction;
         }
 
         SceneLookManager.Instance.SetBricks(bricks);
@@ -203,7 +198,7 @@ public class LevelManager : MonoBehaviour
         GameManager.Instance.StopGame();
         if (OnLevelUnload != null)
             OnLevelUnload();
-        Destroy(loadedScene);
+        DestroyImmediate(loadedScene);
         loadedScene = null;
         isLevelLoaded = false;
     }

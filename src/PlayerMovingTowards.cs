@@ -60,6 +60,7 @@ public class PlayerMovingTowards : MonoBehaviour
     public void StartRun()
     {
         PlaceOnBrick(SceneLookManager.Instance.GetFirstBrick());
+        GameplayProgressController.Instance.SetProgressOfBrick(currentPlayerBrick.arrayDepth);
         AutoplayerObject.AUTO_INPUT = false;
         DebugStartFrom.AUTO_INPUT = false;
         GameTimer.Instance.OnStep += HandleOnStep;

@@ -93,8 +93,8 @@ public class LanguageManager : MonoBehaviour
             txtDescription.text = languageNativeNames[i];
         }
 
-        // The board is only refreshed when the language changes, not here.
         currentLanguage = Translator.usedLanguage;
+        UpdateBoard();
     }
 
     void HandleLanguageChanged(string newLangName)

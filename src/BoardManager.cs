@@ -44,6 +44,7 @@ public class BoardManager : MonoBehaviour
     public bool blockBackButton;
     public event System.Action<Board> OnBoardShow;
     private Board lastBoard = Board.level;
+    private Board lastBoardBeforeIAP = Board.level;
 
     void Start()
     {
@@ -60,7 +61,10 @@ public class BoardManager : MonoBehaviour
         if (board != currentBoard)
         {
             boards[(int)currentBoard].Hide();
-            lastBoard = currentBoard;
+            // Leaving the purchase wait gives the board that opened it its own way back again.
+            if (board == Board.waitingForIAP)
+                lastBoardBeforeIAP = lastBoard;
+            lastBoard = currentBoard == Board.waitingForIAP ? lastBoardBeforeIAP : currentBoard;
         }
         currentBoard = board;
         boards[(int)board].Show();

@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Shows one board (screen) at a time. boards is indexed by Board; the board shown before the
-/// current one is kept for BackBoard and GetLastBoard.
+/// current one is kept for BackBoard and GetLastBoard. Going back also restores where that board
+/// itself goes back to, so a board opened over another (waitingForIAP over the shop) closes
+/// without becoming the shop's way back.
 /// </summary>
 public class BoardManager : MonoBehaviour
 {
@@ -44,6 +46,7 @@ public class BoardManager : MonoBehaviour
     public bool blockBackButton;
     public event System.Action<Board> OnBoardShow;
     private Board lastBoard = Board.level;
+    private Board boardBeforeLast = Board.level;
 
     void Start()
     {
@@ -60,6 +63,7 @@ public class BoardManager : MonoBehaviour
         if (board != currentBoard)
         {
             boards[(int)currentBoard].Hide();
+            boardBeforeLast = lastBoard;
             lastBoard = currentBoard;
         }
         currentBoard = board;
@@ -70,7 +74,9 @@ public class BoardManager : MonoBehaviour
 
     public void BackBoard()
     {
+        Board backOfLast = boardBeforeLast;
         SwitchBoard(lastBoard);
+        lastBoard = backOfLast;
     }
 
     public Board GetLastBoard()

@@ -250,6 +250,10 @@ public class GameManager : MonoBehaviour
             case BoardManager.Board.continueFromCheckpoint:
                 ContinueFromCheckpointController.Instance.BackButton();
                 break;
+            case BoardManager.Board.goldenKeyPopup:
+                // The popup came instead of the won level's results board: closing it shows them.
+                GameOverBoard.Instance.Show(0f);
+                break;
             default:
                 BoardManager.Instance.BackBoard();
                 break;

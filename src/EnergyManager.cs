@@ -110,6 +110,10 @@ public class EnergyManager : MonoBehaviour
 
             Init();
         }
+
+        // The refill buttons of the energy board follow the lives, the remote parameters and the
+        // diamonds each time it opens.
+        BoardManager.Instance.OnBoardShow += HandleOnBoardShow;
         
         // Awake runs the same catch-up as a resume, so time spent while the app was closed is
         // credited on start.
@@ -352,6 +356,12 @@ public class EnergyManager : MonoBehaviour
 	public void HandleShow()
 	{
 		UpdateBoard();
+	}
+
+	private void HandleOnBoardShow(BoardManager.Board board)
+	{
+		if (board == BoardManager.Board.energy)
+			UpdateBoard();
 	}
 
 	public bool HasEnergy()

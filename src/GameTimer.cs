@@ -49,10 +49,15 @@ public class GameTimer : MonoBehaviour
             OnTimeFromServerRecieved(serverTimeUTC);
     }
 
+    /// <summary>
+    /// A loaded level's clock starts from zero, so what counts from GameTime at the run's start
+    /// (the autoplayer) does not carry the last run's time.
+    /// </summary>
     public void SetLevel(LevelInfo levelInfo, bool[] inputTab)
     {
         currentStepInterval = 60f / levelInfo.BPM;
         currentInputTab = inputTab;
+        GameTime = 0f;
     }
 
     /// <summary>

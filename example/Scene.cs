@@ -104,7 +104,9 @@ public static class Scene
         PluginManager.MarkReady();
     }
 
-    /// <summary>Done after the first frame: the level cards get names to tap them by.</summary>
+    /// <summary>Done after the first frame: the level cards get names to tap them by, and the
+    /// scripts hear that the app runs in the foreground (OnApplicationPause(false)), as Unity
+    /// tells them when the player starts.</summary>
     public static void AfterStart()
     {
         var list = Get<LevelSelectBoardController>().listParent;
@@ -112,6 +114,7 @@ public static class Scene
         foreach (Transform card in list)
             if (card.gameObject.activeSelf)
                 card.gameObject.name = "LevelCard" + i++;
+        Engine.Broadcast("OnApplicationPause", false);
     }
 
     static void BuildLevelTemplates(Transform root)

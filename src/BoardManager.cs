@@ -1,8 +1,9 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
-/// Shows one board (screen) at a time. boards is indexed by Board; the board shown before the
-/// current one is kept for BackBoard and GetLastBoard.
+/// Shows one board (screen) at a time. boards is indexed by Board; the boards shown before the
+/// current one are kept, the last first, for BackBoard and GetLastBoard.
 /// </summary>
 public class BoardManager : MonoBehaviour
 {
@@ -43,8 +44,7 @@ public class BoardManager : MonoBehaviour
     /// </summary>
     public bool blockBackButton;
     public event System.Action<Board> OnBoardShow;
-    private Board lastBoard = Board.level;
-    private Board lastBoardBeforeIAP = Board.level;
+    private readonly List<Board> lastBoards = new List<Board>();
 
     void Start()
     {
@@ -53,7 +53,7 @@ public class BoardManager : MonoBehaviour
             if (boards[i] != null && i != (int)currentBoard)
                 boards[i].HideWithoutDimmers();
         }
-        SwitchBoard(currentBoard);
+        ShowBoard(currentBoard);
     }
 
     public void SwitchBoard(Board board)
@@ -61,24 +61,33 @@ public class BoardManager : MonoBehaviour
         if (board != currentBoard)
         {
             boards[(int)currentBoard].Hide();
-            // Leaving the purchase wait gives the board that opened it its own way back again.
-            if (board == Board.waitingForIAP)
-                lastBoardBeforeIAP = lastBoard;
-            lastBoard = currentBoard == Board.waitingForIAP ? lastBoardBeforeIAP : currentBoard;
+            lastBoards.Add(currentBoard);
         }
-        currentBoard = board;
-        boards[(int)board].Show();
-        if (OnBoardShow != null)
-            OnBoardShow(board);
+        ShowBoard(board);
     }
 
+    /// <summary>
+    /// Back to the board shown before the current one, which then goes back to the one before it.
+    /// </summary>
     public void BackBoard()
     {
-        SwitchBoard(lastBoard);
+        Board board = GetLastBoard();
+        if (lastBoards.Count > 0)
+            lastBoards.RemoveAt(lastBoards.Count - 1);
+        boards[(int)currentBoard].Hide();
+        ShowBoard(board);
     }
 
     public Board GetLastBoard()
     {
-        return lastBoard;
+        return lastBoards.Count > 0 ? lastBoards[lastBoards.Count - 1] : Board.level;
+    }
+
+    private void ShowBoard(Board board)
+    {
+        currentBoard = board;
+        boards[(int)board].Show();
+        if (OnBoardShow != null)
+            OnBoardShow(board);
     }
 }

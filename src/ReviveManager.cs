@@ -346,6 +346,7 @@ public class ReviveManager : MonoBehaviour
         {
             case OkButtonAction.addFreeReviveAndChangeDate:
                 ChangeDate();
+                AddFreeRevive();
                 AddFreeKeys();
                 // Saving right after the grant keeps the key and the new date together in storage.
                 GameDataManager.Instance.Save();

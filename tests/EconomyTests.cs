@@ -478,7 +478,7 @@ public class EconomyTests : GameTest
     // Job 12: the new day, the special offer, the reminder
 
     [Fact]
-    public void ANewDayBringsTheDailyBonusOnceAndTakesBackUnusedFreeHearts()
+    public void ANewDayGivesFreeHeartsOnceAndTakesBackTheUnusedOnes()
     {
         Restart();
         Do("pause\nresume\nwait 1");
@@ -491,24 +491,21 @@ public class EconomyTests : GameTest
         Do("tap DailyBonusController DailyBonusButtonBack\nwait 1");
         Assert.Equal(BoardManager.Board.level, Board);
         Assert.Equal(3, LevelKeysManager.Instance.Keys);
+        Assert.Equal(5, ReviveManager.Instance.Hearts);
         Assert.Equal(0, LevelKeysManager.Instance.usedVideoAdsCounter);
         Assert.Equal(GameTimer.Instance.GetServerDateTimeUTC().Date.ToString(), GameDataManager.GetString(GameDataManager.PrefsType.lastReviveDailyBonusDateString));
         Do("pause\nresume\nwait 1");
         Assert.Equal(BoardManager.Board.level, Board);
+
+        // The day's free hearts: one used, the rest remind, and the next day takes them back.
         Restart();
         Assert.Equal(BoardManager.Board.level, Board);
-        Assert.False(ReviveManager.Instance.CheckIfNeedToShowFreeHeartsReminder());
-
-        // Free hearts of the day as an earlier version gave them: one used, the rest remind.
-        ReviveManager revive = ReviveManager.Instance;
-        revive.Hearts = 8;
-        revive.FreeRevivals = 5;
-        revive.UseRevive();
-        Assert.Equal(7, revive.Hearts);
-        Assert.True(revive.CheckIfNeedToShowFreeHeartsReminder());
+        Assert.True(ReviveManager.Instance.CheckIfNeedToShowFreeHeartsReminder());
+        ReviveManager.Instance.UseRevive();
+        Assert.Equal(4, ReviveManager.Instance.Hearts);
 
         RestartWith("time_shift_hours", "48");
-        Assert.Equal(3, ReviveManager.Instance.Hearts);
+        Assert.Equal(0, ReviveManager.Instance.Hearts);
         Assert.Equal(0, ReviveManager.Instance.FreeRevivals);
         Assert.Equal(BoardManager.Board.dailyBonus, Board);
         Assert.False(ReviveManager.Instance.CheckIfNeedToShowFreeHeartsReminder());

@@ -287,11 +287,6 @@ public class DiamondsManager : MonoBehaviour {
             // Started by name so the shown code could stop it by that name too.
             StartCoroutine("HiddingVideoButtonFix");
         }
-        else
-        {
-            // The day's last video: the button goes until the counters restart.
-            videoAdButton.SetActive(false);
-        }
     }
 
     /// <summary>

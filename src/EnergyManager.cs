@@ -110,10 +110,6 @@ public class EnergyManager : MonoBehaviour
 
             Init();
         }
-
-        // The refill buttons of the energy board follow the lives, the remote parameters and the
-        // diamonds each time it opens.
-        BoardManager.Instance.OnBoardShow += HandleOnBoardShow;
         
         // Awake runs the same catch-up as a resume, so time spent while the app was closed is
         // credited on start.
@@ -356,12 +352,6 @@ public class EnergyManager : MonoBehaviour
 	public void HandleShow()
 	{
 		UpdateBoard();
-	}
-
-	private void HandleOnBoardShow(BoardManager.Board board)
-	{
-		if (board == BoardManager.Board.energy)
-			UpdateBoard();
 	}
 
 	public bool HasEnergy()

@@ -200,11 +200,6 @@ public class LevelKeysManager : MonoBehaviour
         {
             StartCoroutine("HiddingVideoButtonFix");
         }
-        else
-        {
-            // The day's last video: the button goes until the counters restart.
-            videoAdButton.SetActive(false);
-        }
     }
 
     /// <summary>

@@ -138,7 +138,10 @@ public class LevelManager : MonoBehaviour
         else if (energyTutorial.CanShow())
             energyTutorial.Show();
         else
+        {
             BoardManager.Instance.SwitchBoard(BoardManager.Board.energy);
+            EnergyManager.Instance.UpdateBoard();
+        }
     }
 
     public EnergyTutorialController energyTutorial;

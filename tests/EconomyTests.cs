@@ -411,13 +411,14 @@ public class EconomyTests : GameTest
             Do("tap DiamondsManager ButtonBuyForVideo\nwait 1");
             Assert.Equal(10 * i, DiamondsManager.Instance.Diamonds);
         }
-        Assert.False(DiamondsManager.Instance.videoAdButton.activeSelf);
         for (int i = 1; i <= 2; i++)
         {
             Assert.True(LevelKeysManager.Instance.videoAdButton.activeSelf);
             Do("tap LevelKeysManager ButtonBuyForVideo\nwait 1");
             Assert.Equal(3 * i, LevelKeysManager.Instance.Keys);
         }
+        Do("tap GameManager BackButton\nwait 1\ntap GameManager ShowKeysShop\nwait 1");
+        Assert.False(DiamondsManager.Instance.videoAdButton.activeSelf);
         Assert.False(LevelKeysManager.Instance.videoAdButton.activeSelf);
         Do("tap CoinsManager ButtonBuyForVideo\nwait 1\ntap CoinsManager ButtonBuyForVideo\nwait 1\ntap ReviveManager ButtonBuyForVideo\nwait 1");
         Assert.Equal(10, CoinsManager.Instance.Coins);

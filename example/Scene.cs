@@ -146,7 +146,6 @@ public static class Scene
             keyframes.cameraDistance[i] = 42.5f;
         }
         var kraken = Make("Kraken", level.transform, typeof(Animation), typeof(KrakenCutScene));
-        kraken.GetComponent<KrakenCutScene>().disableKrakenScene = false;
         kraken.GetComponent<KrakenCutScene>().switchPlayerOnBrickID = 25;
         var coin = Make("Coin", level.transform, typeof(BoxCollider), typeof(Coin));
         coin.GetComponent<BoxCollider>().isTrigger = true;

@@ -124,6 +124,16 @@ public class GameManager : MonoBehaviour
 
         PlayerMovingTowards.Instance.StartRun();
         GameTimer.Instance.StartTimer();
+
+        // A level with a kraken plays it from its start: the full scene takes the ball away, or
+        // only its simple animation runs.
+        KrakenCutScene kraken = FindObjectOfType<KrakenCutScene>();
+        if (kraken != null && !continueGame)
+        {
+            kraken.Play();
+            kraken.PlayKrakenScene();
+            kraken.HidePlayerBall();
+        }
     }
 
     /// <summary>
@@ -195,6 +205,10 @@ public class GameManager : MonoBehaviour
         ExponeaManager.Instance.endLevelParameters.deathCause = ExponeaManager.EndLevelParameters.DeathCause.level_completed;
         if (OnGameLevelWin != null)
             OnGameLevelWin();
+
+        KrakenCutScene kraken = FindObjectOfType<KrakenCutScene>();
+        if (kraken != null)
+            kraken.PlayFinishAnim();
 
         GameOverBoard.Instance.SaveRun(true);
         GameDataManager.Instance.UpdateUnlockedLevels();

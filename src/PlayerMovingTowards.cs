@@ -61,6 +61,8 @@ public class PlayerMovingTowards : MonoBehaviour
     {
         PlaceOnBrick(SceneLookManager.Instance.GetFirstBrick());
         GameplayProgressController.Instance.SetProgressOfBrick(currentPlayerBrick.arrayDepth);
+        if (CameraMove.Instance != null)
+            CameraMove.Instance.HandleBrickReached(currentPlayerBrick);
         AutoplayerObject.AUTO_INPUT = false;
         DebugStartFrom.AUTO_INPUT = false;
         GameTimer.Instance.OnStep += HandleOnStep;
@@ -73,6 +75,8 @@ public class PlayerMovingTowards : MonoBehaviour
             hiscoreMarker.Show(best, GameplayProgressController.Instance.GetProgressOfBrick(hiscoreBrick) + "%");
             hiscoreParticle.ShowOnBrick(best);
         }
+        else
+            hiscoreBrick = -1;
 
         int[] checkpoints = { LevelManager.Instance.currentLevelInfo.checkpoint1BrickID, LevelManager.Instance.currentLevelInfo.checkpoint2BrickID };
         for (int i = 0; i < checkpointMarkers.Length && i < checkpoints.Length; i++)

@@ -120,6 +120,7 @@ public class SceneDiamondsRewardManager : MonoBehaviour
         int diamondsReward = diamondsRewardsValues[(int)type];
         ParticlesManager.Instance.ShowDiamondsAnim(particlesPosition, diamondsReward, true);
         DiamondsManager.Instance.Diamonds += diamondsReward;
+        BELNERENInfocCalls.IncreaseDiamondsGetsInThisRound(diamondsReward);
         switch (type)
         {
             case LevelDiamondRewardType.crown_1:

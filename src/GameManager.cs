@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 /// <summary>
 /// Runs the game: the session at launch, a level's runs (start, pause, continue, game over, win)
@@ -125,10 +126,19 @@ public class GameManager : MonoBehaviour
         PlayerMovingTowards.Instance.StartRun();
         GameTimer.Instance.StartTimer();
 
-        // A level with a kraken plays it from its start: the full scene takes the ball away, or
-        // only its simple animation runs.
+        if (!continueGame)
+            StartCoroutine(PlayKraken());
+    }
+
+    /// <summary>
+    /// A level with a kraken plays it from its start, once the level's objects have started: the
+    /// full scene takes the ball away, or only its simple animation runs.
+    /// </summary>
+    private IEnumerator PlayKraken()
+    {
+        yield return null;
         KrakenCutScene kraken = FindObjectOfType<KrakenCutScene>();
-        if (kraken != null && !continueGame)
+        if (kraken != null)
         {
             kraken.Play();
             kraken.PlayKrakenScene();

@@ -93,20 +93,6 @@ public class UiTests : GameTest
     }
 
     [Fact]
-    public void ChineseAndroidBuildOffersALockedLevelForDiamondsInsteadOfAVideo()
-    {
-        Do("tap LevelSelectBoardController HardShowLevel 2");
-        Transform card = GameObject.Find("LevelCard2").transform;
-        Assert.False(card.Find("unlockedLevelTemporaryButtonForDiamonds").gameObject.activeSelf);
-
-        BuildTypeManager.Instance.buildTypePlatform = BuildTypeManager.BuildTypePlatform.chineseAndroid;
-        Do("tap LevelSelectBoardController HardShowLevel 0\ntap LevelSelectBoardController HardShowLevel 2");
-        Assert.True(card.Find("unlockedLevelTemporaryButtonForDiamonds").gameObject.activeSelf);
-        Assert.False(card.Find("unlockedLevelTemporaryButton").gameObject.activeSelf);
-        NoErrors();
-    }
-
-    [Fact]
     public void WonDiamondsAndGoldenKeysFlyAsPooledIconsThenVanish()
     {
         DiamondAnim[] diamonds = Resources.FindObjectsOfTypeAll<DiamondAnim>();

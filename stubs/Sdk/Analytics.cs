@@ -21,4 +21,4 @@ namespace Cheetah
     }
 }
 
-public enum GAResourceFlowType { Undefined = 0, Source = 1, Sink = 2 }
+public enum GAResourceFlowType { Source = 1, Sink = 2 }

@@ -13,8 +13,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public int GetDecrypted() { return value; }
         public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
         public static implicit operator int(ObscuredInt v) { return v.value; }
-        public static ObscuredInt operator ++(ObscuredInt v) { return new ObscuredInt(v.value + 1); }
-        public static ObscuredInt operator --(ObscuredInt v) { return new ObscuredInt(v.value - 1); }
         public bool Equals(ObscuredInt other) { return value == other.value; }
         public int CompareTo(ObscuredInt other) { return value.CompareTo(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredInt o && o.value == value; }
@@ -29,8 +27,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static int GetInt(string key, int defaultValue = 0) { return PlayerPrefs.GetInt(key, defaultValue); }
         public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
         public static string GetString(string key, string defaultValue = "") { return PlayerPrefs.GetString(key, defaultValue); }
-        public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
-        public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
         public static void DeleteAll() { PlayerPrefs.DeleteAll(); }
         public static void Save() { PlayerPrefs.Save(); }
     }

@@ -340,11 +340,6 @@ namespace UnityEngine
             invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            return invokes.Any(i => i.owner == (object)owner && (name == null || i.name == name));
-        }
-
         static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -20,7 +19,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -46,20 +44,11 @@ namespace UnityEngine
         /// <summary>Where the log goes; the console unless a host or a test sets it.</summary>
         public static Action<string> Output = s => Console.WriteLine(s);
         public static void Log(object message) { Output(message?.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Output("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Output("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception e) { Output("Exception: " + e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void Break() { }
-        public static bool isDebugBuild { get { return true; } }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, OSXEditor, LinuxPlayer }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage
     {
         Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
@@ -73,15 +62,9 @@ namespace UnityEngine
         public static int targetFrameRate = 60;
         public static bool isPlaying = true;
         public static bool isEditor = false;
-        public static bool runInBackground;
         public static string version = "1.0";
         public static string identifier = "com.example.game";
-        public static string productName = "Game";
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         /// <summary>The language of this machine, from LANG (English when unknown).</summary>
         public static SystemLanguage systemLanguage
         {
@@ -100,44 +83,28 @@ namespace UnityEngine
         /// <summary>Opened addresses, printed and kept for whoever asks.</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
         public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     public static class Screen
     {
         public static int width = 1080;
         public static int height = 1920;
-        public static float dpi = 320;
-        public static int sleepTimeout;
     }
-
-    public enum KeyCode { None, Escape, Space, Mouse0 }
 
     /// <summary>Taps queued by the host: a queued tap is down for one frame.</summary>
     public static class Input
     {
         static int queued;
         static bool down;
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        public static Vector3 mousePosition;
         public static void QueueTap() { queued++; }
-        public static void QueueKey(KeyCode key) { keys.Add(key); }
         internal static void BeginFrame()
         {
             down = queued > 0;
             if (down) queued--;
-            keysDown.Clear();
-            keysDown.UnionWith(keys);
-            keys.Clear();
         }
-        internal static void EndFrame() { down = false; keysDown.Clear(); }
-        internal static void Reset() { queued = 0; down = false; keys.Clear(); keysDown.Clear(); }
+        internal static void EndFrame() { down = false; }
+        internal static void Reset() { queued = 0; down = false; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-        public static bool GetMouseButton(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static int touchCount { get { return down ? 1 : 0; } }
     }
 
     /// <summary>Kept in a file "prefs.txt" in the folder named by UNITY_PREFS_DIR (default: "prefs"
@@ -175,25 +142,17 @@ namespace UnityEngine
         static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
         public static void SetInt(string key, int value) { Set(key, "i" + value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, "s" + value); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v = Get(key);
             return v != null && v[0] == 'i' ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
         }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string v = Get(key);
-            return v != null && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
-        }
         public static string GetString(string key, string defaultValue = "")
         {
             string v = Get(key);
             return v != null && v[0] == 's' ? v.Substring(1) : defaultValue;
         }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
         public static void DeleteAll() { Values.Clear(); Write(); }
         public static void Save() { Write(); }
     }
@@ -201,7 +160,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; private set; }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
         public TextAsset(string text) { this.text = text; }
     }
 
@@ -211,7 +169,6 @@ namespace UnityEngine
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
         public static Object Load(string path, Type type)
         {
             string dir = Path.GetDirectoryName(Path.Combine(Root, path));
@@ -230,14 +187,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).OrderBy(f => f)
-                .Select(f => Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), typeof(T))).OfType<T>().ToArray();
-        }
-        public static void UnloadUnusedAssets() { }
         /// <summary>Every live object of the type, inactive ones too.</summary>
         public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Engine.FindAll(typeof(T), true).Cast<T>().ToArray(); }
     }
@@ -270,20 +219,11 @@ namespace UnityEngine
         public static int systemMemorySize = 4096;
         public static int graphicsDeviceID = 0;
         public static string graphicsDeviceName = "Stand-in GPU";
-        public static int processorCount { get { return Environment.ProcessorCount; } }
     }
 
     public class PropertyAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
     public class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public class SpaceAttribute : PropertyAttribute { public SpaceAttribute(float height = 8) { } }
-    public class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
-    public class MultilineAttribute : PropertyAttribute { public MultilineAttribute(int lines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }

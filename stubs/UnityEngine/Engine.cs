@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's messages, logged like Unity does and kept here.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        class InvokeEntry { public MonoBehaviour owner; public string name; public float at; public float repeat; }
+        class InvokeEntry { public MonoBehaviour owner; public string name; public float at; }
 
         /// <summary>Destroys every object and restarts the clock (a new run of the player).</summary>
         public static void Reset()
@@ -330,9 +330,9 @@ namespace UnityEngine
 
         // Invoke
 
-        internal static void Invoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string name, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, name = name, at = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string name)
@@ -345,7 +345,7 @@ namespace UnityEngine
             foreach (InvokeEntry i in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
             {
                 if (!invokes.Contains(i)) continue;
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 if (!i.owner.destroyed) Call(i.owner, i.name);
             }
         }

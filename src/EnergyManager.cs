@@ -501,11 +501,11 @@ public class EnergyManager : MonoBehaviour
 
 				if (elapsedSecondsOverNextIncrease >= 0)
 				{
-					// Rounds up because the deadline itself has already passed. For example, with
-					// a 600 s interval and 0 s overdue, 1 life is added; with 650 s overdue, 2
-					// lives are added. The deadline then advances by the same number of intervals,
-					// landing in the future.
-					int energyToAdd = Mathf.CeilToInt((float)elapsedSecondsOverNextIncrease / (float)ParametersFromConfig.GAME_ENERGY_INCREASE_INTERVAL_IN_SEC);
+					// One life for the deadline that has passed, plus one for each whole interval
+					// after it. For example, with a 600 s interval and 0 s overdue, 1 life is added;
+					// with 650 s overdue, 2 lives are added. The deadline then advances by the same
+					// number of intervals, landing in the future.
+					int energyToAdd = elapsedSecondsOverNextIncrease / ParametersFromConfig.GAME_ENERGY_INCREASE_INTERVAL_IN_SEC + 1;
 
 					timeOfNextEnergyIncrease += energyToAdd * ParametersFromConfig.GAME_ENERGY_INCREASE_INTERVAL_IN_SEC;
 

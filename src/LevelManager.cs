@@ -58,6 +58,7 @@ public class LevelManager : MonoBehaviour
 
     public GameObject levelSceneTemplate;
     public Brick brickTemplate;
+    public EnergyTutorialController energyTutorial;
     public List<LevelListEntry> levelsInfoList;
     public LevelInfo currentLevelInfo;
     public bool isLevelLoaded;
@@ -143,8 +144,6 @@ public class LevelManager : MonoBehaviour
             EnergyManager.Instance.UpdateBoard();
         }
     }
-
-    public EnergyTutorialController energyTutorial;
 
     /// <summary>
     /// Loads the level's scene with all its bricks, ready to play from fromBrick on.

@@ -219,7 +219,7 @@ public class EconomyTests : GameTest
     }
 
     [Fact]
-    public void WhileTheGameRunsALifeComesBackEachInterval()
+    public void ALifeComesBackEachIntervalWhileTheGameRunsOrIsPaused()
     {
         StandInSettings.Set(Remote("ENERGY_INCREASE_INTERVAL_IN_SEC"), "1");
         string livesAtGameOver = null;
@@ -235,6 +235,15 @@ public class EconomyTests : GameTest
         Do("wait 1.1");
         Assert.Equal("15/15", Lives);
         Assert.Equal("15/15", EnergyManager.Instance.energyCountTxt[0].text);
+
+        // In the background the interval passes too: the life is back on resume.
+        livesAtGameOver = null;
+        FailAGame();
+        Assert.Equal("14/15", livesAtGameOver);
+        Do("pause");
+        Thread.Sleep(1100);
+        Do("resume");
+        Assert.Equal("15/15", Lives);
         NoErrors();
     }
 

@@ -213,6 +213,8 @@ public static class Scene
         shop.sliderFixedYPosForTabs = new float[] { 0, -400, -800, -1200, -1600 };
         var goldenKeyContent = boards[(int)BoardManager.Board.goldenKeyPopup].content.transform;
         Get<LevelKeysManager>().goldenKeyTrans = Make("GoldenKey", goldenKeyContent).transform;
+        var spinner = Make("Indicator", boards[(int)BoardManager.Board.waitingForIAP].content.transform, typeof(Indicator)).GetComponent<Indicator>();
+        spinner.rotateSpeed = new[] { 5f };
 
         BuildLevelList(boards[(int)BoardManager.Board.level]);
         BuildDailyBonus(boards[(int)BoardManager.Board.dailyBonus]);

@@ -92,7 +92,7 @@ public static class Scene
         Make("TutorialMessageTxt", message.transform, typeof(Text));
         tutorial.tutorialMessageAnim = message.GetComponent<GuiImageAnim>();
         tutorial.tutorialInfo = new[] { new TutorialManager.TutorialInfo { description = "TapToTurn", onStep = 4, action = TutorialManager.TutorialInfo.Action.slowDown, popupColor = Color.white, levelID = LevelManager.LevelID.level2 } };
-        tutorial.gameOverProtectionInfo = new[] { new TutorialManager.GameOverProtectionInfo { fromStep = 8, toStep = 9, levelID = LevelManager.LevelID.level2 } };
+        tutorial.gameOverProtectionInfo = new[] { new TutorialManager.GameOverProtectionInfo { fromStep = 5, toStep = 7, levelID = LevelManager.LevelID.level2 } };
 
         BuildLevelTemplates(root.transform);
         BuildBoards(root.transform);

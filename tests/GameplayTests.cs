@@ -152,7 +152,7 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void TutorialLevelSlowsAtTheFirstTurnProtectsBricksEightAndNineAndContinuesAfterAMiss()
+    public void TutorialLevelSlowsAtTheFirstTurnForgivesATapOnItsDontTapBricksAndContinuesAfterAMiss()
     {
         var message = TutorialManager.Instance.tutorialMessageAnim;
         Do("tap LevelCard0 OnButtonStartPressed");
@@ -160,17 +160,19 @@ public class GameplayTests : GameTest
         Do("wait 0.2");
         Assert.Equal("Tap to turn", message.GetComponentInChildren<Text>().text);
         Assert.True(Time.timeScale < 1f);
-        Do("touch\nwait 0.5");
+        Do("touch");
         Assert.False(message.show);
         Assert.Equal(1f, Time.timeScale);
-        To(8);
+        To(6);
         Assert.Equal("DON'T TAP", message.GetComponentInChildren<Text>().text);
-        To(12);
+        Do("touch\nwait 0.1");
+        Assert.True(GameManager.Instance.playing);
+        To(9);
         Assert.False(GameManager.Instance.playing);
         Assert.Equal("14/15", EnergyManager.Instance.GetCurrentEnerdyCounterString());
         Do("wait 1.1");
         Assert.True(GameManager.Instance.playing);
-        Assert.Equal(11, Ball);
+        Assert.Equal(8, Ball);
         NoErrors();
     }
 

@@ -49,18 +49,20 @@ namespace UnityEngine
         {
             Time.Advance(FrameTime);
             Input.BeginFrame();
-            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => !b.started && b.awoken && b.isActiveAndEnabled))
+            // Scripts made during this frame have not started, so one list serves every phase.
+            List<MonoBehaviour> scripts = Live<MonoBehaviour>();
+            foreach (MonoBehaviour b in scripts.Where(b => !b.started && b.awoken && b.isActiveAndEnabled))
             {
                 if (b.destroyed || b.started || !b.isActiveAndEnabled) continue;
                 b.started = true;
                 Call(b, "Start");
             }
             Triggers();
-            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.started))
+            foreach (MonoBehaviour b in scripts.Where(b => b.started))
                 if (!b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
             RunCoroutines(false);
-            foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.started))
+            foreach (MonoBehaviour b in scripts.Where(b => b.started))
                 if (!b.destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
             RunCoroutines(true);
             foreach (var t in timedDestroy.Where(t => t.Key <= Time.time).ToList()) { timedDestroy.Remove(t); MarkForDestroy(t.Value); }

@@ -31,7 +31,11 @@ public static class Translator
     /// </summary>
     public static string usedLanguage
     {
-        get { return PlayerPrefs.GetString(LanguagePrefsKey, SystemLanguageName(Application.systemLanguage)); }
+        get
+        {
+            string chosen = PlayerPrefs.GetString(LanguagePrefsKey, string.Empty);
+            return chosen.Length > 0 ? chosen : SystemLanguageName(Application.systemLanguage);
+        }
     }
 
     public static void UseLanguage(string languageName)

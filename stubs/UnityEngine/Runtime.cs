@@ -72,9 +72,10 @@ namespace UnityEngine
             {
                 string lang = Environment.GetEnvironmentVariable("LANG") ?? "en";
                 string two = lang.Length >= 2 ? lang.Substring(0, 2) : lang;
+                CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.NeutralCultures);
                 foreach (SystemLanguage l in Enum.GetValues(typeof(SystemLanguage)))
                 {
-                    CultureInfo c = CultureInfo.GetCultures(CultureTypes.NeutralCultures).FirstOrDefault(x => x.EnglishName == l.ToString());
+                    CultureInfo c = cultures.FirstOrDefault(x => x.EnglishName == l.ToString());
                     if (c != null && c.TwoLetterISOLanguageName == two) return l;
                 }
                 return SystemLanguage.English;

@@ -94,6 +94,7 @@ public class CurrencyShopController : MonoBehaviour {
         ReviveManager.Instance.HandleShow();
         LevelKeysManager.Instance.HandleShow();
         CoinsManager.Instance.HandleShow();
+        DiamondShopController.Instance.UpdateBoard();
     }
 
     /// <summary>

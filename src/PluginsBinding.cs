@@ -191,8 +191,8 @@ public class PluginsBinding : MonoBehaviour
                     if (BoardManager.Instance.currentBoard == BoardManager.Board.continueFromCheckpoint)
                         ContinueFromCheckpointController.Instance.ActionAfterCoinVideoAd();
                     break;
-                case BonusType.addDiamonds: DiamondsManager.Instance.AddDiamondsForVideo(); break;
-                case BonusType.addKeys: LevelKeysManager.Instance.AddKeysForVideoAd(); break;
+                case BonusType.addDiamonds: DiamondsManager.Instance.AddDiamondsForVideo(); DiamondsManager.Instance.UpdateShopBoard(); break;
+                case BonusType.addKeys: LevelKeysManager.Instance.AddKeysForVideoAd(); LevelKeysManager.Instance.UpdateShopBoard(); break;
                 case BonusType.addRevives: ReviveManager.Instance.AddRevivesForVideoAd(); break;
                 case BonusType.doubleGoldenKeys: LevelKeysManager.Instance.DoubleGoldenKeysPopup(); break;
                 case BonusType.luckyBox: LuckyBoxManager.Instance.StartLotteryForVideoAd(); break;
@@ -204,7 +204,8 @@ public class PluginsBinding : MonoBehaviour
         DiamondsManager.Instance.VideoAdClosed();
         LevelKeysManager.Instance.VideoAdClosed();
         ReviveManager.Instance.VideoAdClosed();
-        LuckyBoxManager.Instance.VideoAdClosed();
+        if (!watched)
+            LuckyBoxManager.Instance.VideoAdClosed();
     }
 
     private static BELNERENInfocCalls.AdsScene GetAdsScene(BonusType bonusType)
@@ -228,6 +229,7 @@ public class PluginsBinding : MonoBehaviour
 
     /// <summary>
     /// Players who bought no ads see none, unless the interstitial stands for a reward (force).
+    /// Shown as the level loads, while the unlock's board (level card or event popup) is current.
     /// </summary>
     public void ShowInterstitialAd(bool force)
     {
@@ -236,7 +238,7 @@ public class PluginsBinding : MonoBehaviour
 
         adTimes++;
         AdNetwork.ShowInterstitial(null);
-        BELNERENInfocCalls.Ads(BELNERENInfocCalls.AdsScene.temp_unlock_level_event_popup, BELNERENInfocCalls.AdsType.interstitial, BELNERENInfocCalls.AdsAction.succes_show, false, adTimes, string.Empty, 0);
+        BELNERENInfocCalls.Ads(BoardManager.Instance.currentBoard == BoardManager.Board.level ? BELNERENInfocCalls.AdsScene.temp_unlock_level : BELNERENInfocCalls.AdsScene.temp_unlock_level_event_popup, BELNERENInfocCalls.AdsType.interstitial, BELNERENInfocCalls.AdsAction.succes_show, false, adTimes, string.Empty, 0);
     }
     #endregion
 }

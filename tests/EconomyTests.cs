@@ -413,6 +413,7 @@ public class EconomyTests : GameTest
         Assert.Equal("+5", CoinsManager.Instance.coinsForVideoTxts[0].text);
         Assert.True(CoinsManager.Instance.videoAdButton.activeSelf);
         Assert.False(ReviveManager.Instance.videoAdButton.activeSelf);
+        Assert.True(DiamondShopController.Instance.videoButton.activeSelf);
 
         for (int i = 1; i <= 3; i++)
         {
@@ -426,7 +427,6 @@ public class EconomyTests : GameTest
             Do("tap LevelKeysManager ButtonBuyForVideo\nwait 1");
             Assert.Equal(3 * i, LevelKeysManager.Instance.Keys);
         }
-        Do("tap GameManager BackButton\nwait 1\ntap GameManager ShowKeysShop\nwait 1");
         Assert.False(DiamondsManager.Instance.videoAdButton.activeSelf);
         Assert.False(LevelKeysManager.Instance.videoAdButton.activeSelf);
         Do("tap CoinsManager ButtonBuyForVideo\nwait 1\ntap CoinsManager ButtonBuyForVideo\nwait 1\ntap ReviveManager ButtonBuyForVideo\nwait 1");
@@ -437,6 +437,7 @@ public class EconomyTests : GameTest
         StandInSettings.Set("video_available", "false");
         Do("tap GameManager BackButton\nwait 1\ntap GameManager ShowKeysShop\nwait 1");
         Assert.False(CoinsManager.Instance.videoAdButton.activeSelf);
+        Assert.False(DiamondShopController.Instance.videoButton.activeSelf);
         Do("tap CoinsManager ButtonBuyForVideo\nwait 1");
         Assert.Equal(10, CoinsManager.Instance.Coins);
 

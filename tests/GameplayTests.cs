@@ -82,6 +82,7 @@ public class GameplayTests : GameTest
         Do("tap LevelSelectBoardController ButtonUnlockForVideo\nwait 1");
         Assert.Equal(1, GameManager.Instance.currentLevelID);
         Assert.True(GameManager.Instance.playing);
+        Assert.Contains(Cheetah.CMPSDKBindings.Reports, r => r.Key == "dancingball_games_ads" && r.Value.Contains("scene=2&ad_type=1"));
         Do("tap GameManager BackButton\ntap GameManager BackToMenu");
         Assert.False(GameDataManager.Instance.IsLevelUnlocked(1));
 

@@ -28,7 +28,7 @@ public class StoreTests : GameTest
         Do("tap GameManager ShowLuckyBox");
         Assert.Equal("10", box.videoButtonDescription.text);
         UnityEngine.Random.InitState(1);
-        Do("tap LuckyBoxManager ButtonVideoAd\nwait 1");
+        Do("tap LuckyBoxManager ButtonVideoAd\nwait 1\ntap LuckyBoxManager OkButtonPressed");
         Assert.Equal("", box.rewardAmountTxt.text);
         Do("wait 8");
         Assert.Equal("+3", box.rewardAmountTxt.text);

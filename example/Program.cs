@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// The host: does what Unity does for the game. It builds the main scene (Scene.Build), runs the
 /// frame loop and reads one command a line from standard input:
-///   tap OBJECT METHOD [ARG]  call a public handler on a named active object, as a Button does
+///   tap OBJECT METHOD [ARG]  call the handler that a button on the screen calls on a named object
 ///   touch                    touch the screen once
 ///   wait SECONDS             let the game run
 ///   pause / resume           the app goes to the background / comes back
@@ -18,7 +18,8 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Scene.Build();
+        // "chineseAndroid": the chinese Android build (BuildTypeManager's platform) instead of Google Play's.
+        Scene.Build(args.Contains("chineseAndroid") ? BuildTypeManager.BuildTypePlatform.chineseAndroid : BuildTypeManager.BuildTypePlatform.googlePlay);
         Engine.Step();
         Scene.AfterStart();
         // "autoplay": the debug autoplayer plays every level (Settings' autoplayer object).
@@ -77,7 +78,7 @@ public static class Program
     }
 
     /// <summary>Calls METHOD with its int, float, bool or string argument on the first component
-    /// of the named active object that has it.</summary>
+    /// of the named active object that has it, where a button on the screen calls it.</summary>
     public static void Tap(string objectName, string method, string arg)
     {
         GameObject target = GameObject.Find(objectName);
@@ -88,6 +89,7 @@ public static class Program
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1 && (arg == null) == (x.GetParameters().Length == 0 || x.GetParameters()[0].HasDefaultValue));
             if (m == null) m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null) continue;
+            if (!Scene.HasButton(c.GetType().Name + "." + method, arg)) { Console.WriteLine("no button calls " + c.GetType().Name + "." + method); return; }
             ParameterInfo[] ps = m.GetParameters();
             object[] values = ps.Length == 0 ? null : new[] { arg == null ? ps[0].DefaultValue : Convert(arg, ps[0].ParameterType) };
             m.Invoke(c, values);

@@ -16,8 +16,9 @@ public static class Scene
 {
     static Transform prefabs;
 
-    /// <summary>Builds the scene inactive, then switches it on, so every Awake sees it whole.</summary>
-    public static void Build()
+    /// <summary>Builds the scene inactive, then switches it on, so every Awake sees it whole and
+    /// the plug-in manager ready, as on the device.</summary>
+    public static void Build(BuildTypeManager.BuildTypePlatform platform = BuildTypeManager.BuildTypePlatform.googlePlay)
     {
         var root = new GameObject("Scene");
         root.SetActive(false);
@@ -102,8 +103,9 @@ public static class Scene
         foreach (Component c in root.GetComponentsInChildren<MonoBehaviour>(true).ToList())
             Fill(c, 0);
 
-        root.SetActive(true);
+        Get<BuildTypeManager>().buildTypePlatform = platform;
         PluginManager.MarkReady();
+        root.SetActive(true);
     }
 
     /// <summary>Done after the first frame: the level cards get names to tap them by, and the
@@ -128,8 +130,10 @@ public static class Scene
         rockMaterial.EnableKeyword("USE_COLOR");
         Make("Rock", scenery.transform, typeof(MeshRenderer), typeof(MeshFilter)).GetComponent<MeshRenderer>().sharedMaterial = rockMaterial;
         Make("Billboard", scenery.transform, typeof(LookAtCamera));
-        var elements = Make("SceneElements", level.transform);
-        Make("Fbx", elements.transform, typeof(SceneElementFbx), typeof(MeshRenderer), typeof(MeshFilter), typeof(DisableOnInvivibleHelper));
+        Solid("Tree", scenery.transform);
+        scenery.AddComponent<ConvertMesh>();
+        var elements = Make("SceneElements", level.transform, typeof(MaterialChanger));
+        Solid("Fbx", elements.transform, typeof(SceneElementFbx), typeof(DisableOnInvivibleHelper));
         Make("Decoration", level.transform, typeof(DisableInHardMode), typeof(EnableChildrenOnStart));
         SetField(level.GetComponent<HardModeManager>(), "bricksParent", bricks);
         SetField(level.GetComponent<HardModeManager>(), "sceneryParent", scenery);
@@ -246,7 +250,8 @@ public static class Scene
         SetField(card, "levelStaticImage", Make("levelStaticImage", card.transform, typeof(Image)));
         SetField(card, "gradientTop", Make("gradientTop", card.transform, typeof(Image), typeof(GuiImageAnim)).GetComponent<Image>());
         SetField(card, "gradientBottom", Make("gradientBottom", card.transform, typeof(Image), typeof(GuiImageAnim)).GetComponent<Image>());
-        SetField(card, "textCombo", Make("textCombo", card.transform, typeof(Text), typeof(TextTranslator)).GetComponent<Text>());
+        SetField(card, "objectCombo", Make("objectCombo", card.transform));
+        SetField(card, "textCombo", Make("textCombo", card.transform.Find("objectCombo"), typeof(Text), typeof(TextTranslator)).GetComponent<Text>());
         SetField(card, "darkModeSwitch", Make("darkModeSwitch", card.transform, typeof(GuiRectAnim), typeof(DarkModeSwitch)).GetComponent<DarkModeSwitch>());
         SetField(card, "crownHolders", Enumerable.Range(0, 3).Select(i => Make("Crown" + i, card.transform, typeof(MenuCrownHolder)).GetComponent<MenuCrownHolder>()).ToArray());
         list.cardTemplate = card;
@@ -301,13 +306,96 @@ public static class Scene
             Make("Shadow", Make("BgShadow", chest.transform, typeof(Image)).transform, typeof(Image));
         }
         box.lotteryTimes = AnimationCurve.Linear(0, 0.05f, 1, 0.4f);
-        box.diamondsButtonDescription = Make("diamondsButtonDescription", Make("DiamondsButton", board.content.transform).transform, typeof(Text)).GetComponent<Text>();
+        box.diamondsButtonObject = Make("DiamondsButton", board.content.transform);
+        box.diamondsButtonDescription = Make("diamondsButtonDescription", box.diamondsButtonObject.transform, typeof(Text)).GetComponent<Text>();
         foreach (LuckyBoxRays rays in new[] { "rays", "raysBig" }.Select(n => Make(n, board.content.transform, typeof(Image), typeof(LuckyBoxRays)).GetComponent<LuckyBoxRays>()))
         {
             SetField(rays, "rayParentA", Make("RaysA", rays.transform, typeof(Image)).transform);
             SetField(rays, "rayParentB", Make("RaysB", rays.transform, typeof(Image)).transform);
             SetField(box, rays.name, rays);
         }
+    }
+
+    /// <summary>A blank mesh with a plain coloured material, for the level's batching to act on.</summary>
+    static GameObject Solid(string name, Transform parent, params Type[] components)
+    {
+        var go = Make(name, parent, components.Concat(new[] { typeof(MeshRenderer), typeof(MeshFilter) }).ToArray());
+        go.GetComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard")) { color = Color.gray };
+        go.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new Vector3[3], uv = new Vector2[3] };
+        return go;
+    }
+
+    // The scene's buttons
+
+    /// <summary>The handlers that the scene's buttons call, by the board they sit on, as each
+    /// Button's OnClick is wired (Type.Method, with its argument where the button fixes one). The
+    /// device's back button works on every board but the store's purchase dialog.</summary>
+    static readonly Dictionary<BoardManager.Board, string[]> buttons = new Dictionary<BoardManager.Board, string[]>
+    {
+        { BoardManager.Board.level, new[] { "MenuLevelObject.OnButtonStartPressed", "DarkModeSwitch.SwitchImmediately", "LevelSelectBoardController.ScrollToLevel",
+            "LevelSelectBoardController.UnlockCurrentLevelForKeys", "LevelSelectBoardController.ButtonUnlockForVideo", "LevelSelectBoardController.UnlockLevelIndexForDiamondsTemporary",
+            "GameManager.ShowKeysShop", "GameManager.ShowReviveShop", "GameManager.ShowLuckyBox", "CurrencyShopController.Show", "ReviveManager.ButtonEventSpecialOffer",
+            "BoardManager.SwitchBoard about", "BoardManager.SwitchBoard wellcomeOffer" } },
+        { BoardManager.Board.pause, new[] { "PauseBoardController.StartCountdown", "GameManager.RestartLevel", "GameManager.BackToMenu" } },
+        { BoardManager.Board.gameOver, new[] { "GameOverBoard.ButtonRestart", "GameOverBoard.ButtonMenu" } },
+        { BoardManager.Board.energy, new[] { "EnergyManager.ShowVideoToRefillEnergy", "EnergyManager.AddEnergyBuy5For100Diamonds", "EnergyManager.AddEnergyButton", "EnergyManager.InfiniteEnergyButton" } },
+        { BoardManager.Board.energyTutorial, new[] { "EnergyTutorialController.OkButton", "EnergyTutorialController.DontShowNeverEnergyTutorial" } },
+        { BoardManager.Board.currencyShop, new[] { "CurrencyShopController.Show", "CoinsManager.ButtonBuyIAPPack", "CoinsManager.ButtonBuyForVideo",
+            "DiamondsManager.BuySmallDiamondsPack", "DiamondsManager.BuyMediumDiamondsPack", "DiamondsManager.BuyBigDiamondsPack", "DiamondsManager.ButtonBuyForVideo",
+            "LevelKeysManager.BuyKeyPack", "LevelKeysManager.BuyGoldKeyPack", "LevelKeysManager.ButtonBuyForVideo", "ReviveManager.ButtonBuyIAPPack", "ReviveManager.ButtonBuyForVideo",
+            "EnergyManager.ShowVideoToRefillEnergy", "EnergyManager.AddEnergyBuy5For100Diamonds", "EnergyManager.AddEnergyButton", "EnergyManager.InfiniteEnergyButton",
+            "GameManager.ButtonBuySpecialOfferSkin" } },
+        { BoardManager.Board.dailyBonus, new[] { "DailyBonusController.DailyBonusButtonBack", "DailyBonusController.Button_PlayHotLevel", "DailyBonusController.Button_UnlockHotLevelForKeys",
+            "DailyBonusController.Button_UnlockHotLevelIAP", "DailyBonusController.Button_UnlockHotLevelForVideo", "DailyBonusController.Button_UnlockHotLevelForDiamonds",
+            "DailyMissionFrame.OnClick", "GameManager.ButtonBuySpecialOfferSkin" } },
+        { BoardManager.Board.goldenKeyPopup, new[] { "LevelKeysManager.ButtonDoubleGoldenKeyForVideo", "LevelKeysManager.ButtonCloseGoldenKeyPopup" } },
+        { BoardManager.Board.luckyBox, new[] { "LuckyBoxManager.ButtonVideoAd", "LuckyBoxManager.ButtonForDiamonds", "LuckyBoxManager.OkButtonPressed" } },
+        { BoardManager.Board.newPlayerFreeGift, new[] { "NewPlayerGiftControler.ButtonCollect" } },
+        { BoardManager.Board.wellcomeOffer, new[] { "WellcomeOfferController.OnStarterPackPressed", "WellcomeOfferController.OnProPackPressed" } },
+        { BoardManager.Board.about, new[] { "AboutBoardController.ButtonDown_TermsOfService", "AboutBoardController.ButtonDown_PrivacyPolicy", "AboutBoardController.ButtonDown_AdChoices",
+            "AboutBoardController.ButtonDown_DataManagment", "AboutBoardController.ButtonDown_DeleteMyData", "AboutBoardController.ButtonDown_DontCollectMyData",
+            "AboutBoardController.ButtonDown_Yes", "AboutBoardController.ButtonDown_Cancel", "AboutBoardController.ButtonDown_ContactUs",
+            "AboutBoardController.ButtonDown_SendMailContactUs", "LanguageManager.ButtonsChangeLanguage" } },
+        { BoardManager.Board.continueFromCheckpoint, new[] { "ContinueFromCheckpointController.BackButton", "ContinueFromCheckpointController.OkButtonCoins",
+            "ContinueFromCheckpointController.OkButtonHearts", "ContinueFromCheckpointController.OkButtonHeartsIAP", "ContinueFromCheckpointController.ShowVideoForCoinsButton" } },
+    };
+
+    /// <summary>The buttons that the game shows and hides, and whether each is shown (the argument:
+    /// the level card's index that the button passes).</summary>
+    static readonly Dictionary<string, Func<string, bool>> shownButtons = new Dictionary<string, Func<string, bool>>
+    {
+        { "CoinsManager.ButtonBuyForVideo", arg => CoinsManager.Instance.videoAdButton.activeSelf },
+        { "DiamondsManager.ButtonBuyForVideo", arg => DiamondsManager.Instance.videoAdButton.activeSelf },
+        { "LevelKeysManager.ButtonBuyForVideo", arg => LevelKeysManager.Instance.videoAdButton.activeSelf },
+        { "ReviveManager.ButtonBuyForVideo", arg => ReviveManager.Instance.videoAdButton.activeSelf },
+        { "EnergyManager.ShowVideoToRefillEnergy", arg => EnergyManager.Instance.buyXEnergyForVideoButtonObject.activeSelf },
+        { "EnergyManager.AddEnergyBuy5For100Diamonds", arg => EnergyManager.Instance.buyXEnergyForDiamondsButtonObject.activeSelf },
+        { "EnergyManager.InfiniteEnergyButton", arg => EnergyManager.Instance.infiniteEnergyButtonObject.activeSelf },
+        { "LuckyBoxManager.ButtonVideoAd", arg => LuckyBoxManager.Instance.videoButtonObject.activeSelf },
+        { "LuckyBoxManager.ButtonForDiamonds", arg => LuckyBoxManager.Instance.diamondsButtonObject.activeSelf },
+        { "LuckyBoxManager.OkButtonPressed", arg => LuckyBoxManager.Instance.okButtonAfterWin.show },
+        { "DailyBonusController.Button_UnlockHotLevelForVideo", arg => DailyBonusController.Instance.videoButtonObj.activeSelf },
+        { "DailyBonusController.Button_UnlockHotLevelForDiamonds", arg => DailyBonusController.Instance.temporaryUnlockForDiamondsButtonObj.activeSelf },
+        { "LevelSelectBoardController.ButtonUnlockForVideo", arg => CardButton(LevelSelectBoardController.Instance.currentLevelIndexOnList.ToString(), "unlockedLevelTemporaryButton") },
+        { "LevelSelectBoardController.UnlockLevelIndexForDiamondsTemporary", arg => CardButton(arg, "unlockedLevelTemporaryButtonForDiamonds") },
+    };
+
+    static bool CardButton(string index, string button)
+    {
+        GameObject card = GameObject.Find("LevelCard" + index);
+        return card != null && card.transform.Find(button).gameObject.activeInHierarchy;
+    }
+
+    /// <summary>Whether a button on the screen calls the handler (Type.Method) with the argument.</summary>
+    public static bool HasButton(string handler, string arg)
+    {
+        BoardManager.Board board = BoardManager.Instance.currentBoard;
+        if (handler == "GameManager.BackButton")
+            return board != BoardManager.Board.waitingForIAP;
+        string[] onBoard;
+        Func<string, bool> shown;
+        return buttons.TryGetValue(board, out onBoard) && (onBoard.Contains(handler) || onBoard.Contains(handler + " " + arg))
+            && (!shownButtons.TryGetValue(handler, out shown) || shown(arg));
     }
 
     // Placeholders
@@ -415,6 +503,10 @@ public static class Scene
                 || t.GetComponentInParent<MenuLevelObject>().transform.GetSiblingIndex() == LevelSelectBoardController.Instance.currentLevelIndexOnList));
         foreach (Text t in texts)
             Console.WriteLine("  " + t.name + ": " + t.text);
+        string card = LevelSelectBoardController.Instance.currentLevelIndexOnList.ToString();
+        string[] onBoard;
+        if (buttons.TryGetValue(boards.currentBoard, out onBoard))
+            Console.WriteLine("buttons: " + string.Join(", ", onBoard.Where(b => HasButton(b.Split(' ')[0], b.Contains(' ') ? b.Split(' ')[1] : card))));
         Console.WriteLine("lives " + EnergyManager.Instance.GetCurrentEnerdyCounterString() + ", coins " + CoinsManager.Instance.Coins + ", diamonds " + DiamondsManager.Instance.Diamonds
             + ", keys " + LevelKeysManager.Instance.Keys + ", golden keys " + LevelKeysManager.Instance.GoldKeys + ", hearts " + ReviveManager.Instance.Hearts);
     }

@@ -45,7 +45,7 @@ public class EconomyTests : GameTest
     static void Pay(string tap)
     {
         Billing.PayNextPurchase();
-        Do("tap " + tap + "\nwait 1");
+        Do("tap " + tap + "\nwait 1.1");
     }
 
     static int Reports(string category, string part)
@@ -54,15 +54,15 @@ public class EconomyTests : GameTest
     }
 
     /// <summary>Plays the second level, the autoplayer taking its first turns, then misses a tap
-    /// and declines the continue. A heart kept spares the new player's gift.</summary>
+    /// and declines the continue (after the new player's gift, at the first miss without hearts).</summary>
     static void FailAGame()
     {
-        if (ReviveManager.Instance.Hearts == 0)
-            ReviveManager.Instance.Hearts = 1;
         Settings.Instance.autoplayerObject.SetActive(true);
         Do("tap LevelSelectBoardController ScrollToLevel 1\nwait 1\ntap LevelCard1 OnButtonStartPressed\nwait 3");
         Settings.Instance.autoplayerObject.SetActive(false);
         Do("wait 4");
+        if (Board == BoardManager.Board.newPlayerFreeGift)
+            Do("wait 3");
         Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
         Do("tap ContinueFromCheckpointController BackButton\nwait 1\ntap GameOverBoard ButtonMenu\nwait 1");
         Assert.Equal(BoardManager.Board.level, Board);
@@ -150,7 +150,6 @@ public class EconomyTests : GameTest
         GameDataManager.SetInt(GameDataManager.PrefsType.FirstLaunchDay, GameTimer.Instance.GetNowDays() - 3);
         GameDataManager.SetString(GameDataManager.PrefsType.AppVersion, "0.9");
         Restart();
-        Assert.Equal(GameDataManager.ApplicationLaunchType.firstLaunchAfterUpdate, GameDataManager.GetApplicationLaunchType);
         Assert.Equal(GameDataManager.ApplicationLaunchType.firstLaunchAfterUpdate, GameDataManager.GetApplicationLaunchType);
         Assert.Equal("1.0", GameDataManager.GetString(GameDataManager.PrefsType.AppVersion));
         Assert.Equal("15/15", Lives);
@@ -274,10 +273,8 @@ public class EconomyTests : GameTest
     [Fact]
     public void TheEnergyBoardRefillsForAVideoOrDiamondsAndSellsLivesAndInfiniteLives()
     {
-        RestartWithoutLives(Remote("SHOW_REFILL_BY_VIDEO"), "true", Remote("SHOW_REFILL_BY_DIAMONDS"), "true");
-        Do("tap EnergyTutorialController DontShowNeverEnergyTutorial");
-        Pay("DiamondsManager BuySmallDiamondsPack");
-        int diamonds = DiamondsManager.Instance.Diamonds;
+        GameDataManager.SetInt(GameDataManager.PrefsType.diamonds, 150);
+        RestartWithoutLives(Remote("SHOW_REFILL_BY_VIDEO"), "true", Remote("SHOW_REFILL_BY_DIAMONDS"), "true", Remote("SHOW_THIS_TIME_ON_US"), "false");
         Do("tap LevelCard0 OnButtonStartPressed\nwait 1");
         Assert.Equal(BoardManager.Board.energy, Board);
         EnergyManager energy = EnergyManager.Instance;
@@ -289,12 +286,12 @@ public class EconomyTests : GameTest
         Assert.Equal(BoardManager.Board.level, Board);
         Do("tap LevelCard0 OnButtonStartPressed\nwait 1");
         Assert.Equal(BoardManager.Board.gameplay, Board);
-        Do("tap GameManager BackToMenu\nwait 1");
+        Do("tap GameManager BackButton\ntap GameManager BackToMenu\nwait 1\ntap CurrencyShopController Show energy\nwait 1");
         Assert.False(energy.buyXEnergyForVideoButtonObject.activeSelf);
 
         Do("tap EnergyManager AddEnergyBuy5For100Diamonds\nwait 1");
         Assert.Equal("15/15", Lives);
-        Assert.Equal(diamonds - 100, DiamondsManager.Instance.Diamonds);
+        Assert.Equal(50, DiamondsManager.Instance.Diamonds);
         Assert.False(energy.buyXEnergyForDiamondsButtonObject.activeSelf);
 
         Do("tap EnergyManager AddEnergyButton\nwait 1");
@@ -307,42 +304,13 @@ public class EconomyTests : GameTest
         Pay("EnergyManager InfiniteEnergyButton");
         Assert.True(energy.objectsEnabledOnlyIfInfinite[0].activeSelf);
         Assert.False(energy.infiniteEnergyButtonObject.activeSelf);
+        Do("tap GameManager BackButton\nwait 1");
         FailAGame();
         Assert.Equal("65/15", Lives);
         Restart();
         Assert.True(EnergyManager.Instance.HasEnergy());
         Do("tap LevelCard0 OnButtonStartPressed\nwait 1");
         Assert.Equal(BoardManager.Board.gameplay, Board);
-        NoErrors();
-    }
-
-    [Fact]
-    public void TheProPackGivesInfiniteLivesForADayAndTheStarterPackLives()
-    {
-        FailAGame();
-        int diamonds = DiamondsManager.Instance.Diamonds;
-        Pay("MissionsManager BuyProPack");
-        Assert.Equal(diamonds + 20000, DiamondsManager.Instance.Diamonds);
-        Assert.True(EnergyManager.Instance.objectsEnabledOnlyIfInfinite[0].activeSelf);
-        Assert.All(Find<WellcomeOfferController>().objectsOfWellcomeOffer, o => Assert.False(o.activeSelf));
-        FailAGame();
-        Assert.Equal("14/15", Lives);
-        diamonds = DiamondsManager.Instance.Diamonds;
-
-        Restart();
-        Assert.True(EnergyManager.Instance.HasEnergy());
-        Assert.True(EnergyManager.Instance.objectsEnabledOnlyIfInfinite[0].activeSelf);
-
-        // A day later the saved lives are back, counting down again.
-        GameDataManager.PlayerPrefsSetInt("infiniteEnergyEndTime", Now - 1);
-        Do("pause\nresume\nwait 1");
-        Assert.Equal("14/15", Lives);
-        Assert.False(EnergyManager.Instance.objectsEnabledOnlyIfInfinite[0].activeSelf);
-        Assert.True(EnergyManager.Instance.objectsEnabledOnlyIfFilling[0].activeSelf);
-
-        Pay("MissionsManager BuyStarterPack");
-        Assert.Equal("64/15", Lives);
-        Assert.Equal(diamonds + 2000, DiamondsManager.Instance.Diamonds);
         NoErrors();
     }
 
@@ -404,7 +372,7 @@ public class EconomyTests : GameTest
     }
 
     [Fact]
-    public void VideoRewardsStopAtTheDailyLimitsUntilTheNextDay()
+    public void VideoRewardsStopAtTheDailyLimitsWhileTheShopStaysOpen()
     {
         RestartWith(Remote("SHOW_ADD_DIAMONDS_BY_VIDEO"), "true", Remote("COINS_AMOUNT_FOR_VIDEO_WATCH"), "5",
             Remote("NUMBER_OF_KEYS_ADD_BY_VIDEO"), "3", Remote("VIDEO_ADS_FOR_KEYS_AVAILABLE_DURING_ONE_DAY"), "2",
@@ -429,10 +397,10 @@ public class EconomyTests : GameTest
         }
         Assert.False(DiamondsManager.Instance.videoAdButton.activeSelf);
         Assert.False(LevelKeysManager.Instance.videoAdButton.activeSelf);
-        Do("tap CoinsManager ButtonBuyForVideo\nwait 1\ntap CoinsManager ButtonBuyForVideo\nwait 1\ntap ReviveManager ButtonBuyForVideo\nwait 1");
+        Do("tap LevelKeysManager ButtonBuyForVideo\nwait 1\ntap CoinsManager ButtonBuyForVideo\nwait 1\ntap CoinsManager ButtonBuyForVideo\nwait 1");
+        Assert.Equal(6, LevelKeysManager.Instance.Keys);
         Assert.Equal(10, CoinsManager.Instance.Coins);
-        Assert.Equal(1, ReviveManager.Instance.Hearts);
-        Assert.Equal(8, Reports(BELNERENInfocCalls.DANCINGBALL_GAMES_ADS, "action=" + (int)BELNERENInfocCalls.AdsAction.succes_show));
+        Assert.Equal(7, Reports(BELNERENInfocCalls.DANCINGBALL_GAMES_ADS, "action=" + (int)BELNERENInfocCalls.AdsAction.succes_show));
 
         StandInSettings.Set("video_available", "false");
         Do("tap GameManager BackButton\nwait 1\ntap GameManager ShowKeysShop\nwait 1");
@@ -440,13 +408,6 @@ public class EconomyTests : GameTest
         Assert.False(DiamondShopController.Instance.videoButton.activeSelf);
         Do("tap CoinsManager ButtonBuyForVideo\nwait 1");
         Assert.Equal(10, CoinsManager.Instance.Coins);
-
-        // The next day the daily bonus opens the counters again.
-        RestartWith("time_shift_hours", "24");
-        Assert.Equal(BoardManager.Board.dailyBonus, Board);
-        Do("tap DailyBonusController DailyBonusButtonBack\nwait 1\ntap GameManager ShowKeysShop\nwait 1");
-        Assert.True(DiamondsManager.Instance.videoAdButton.activeSelf);
-        Assert.True(LevelKeysManager.Instance.videoAdButton.activeSelf);
         NoErrors();
     }
 

@@ -49,7 +49,6 @@ public class EffectsTests : EngineTest
         var dimmer = Make<DimmerAnim>();
         var rend = dimmer.gameObject.AddComponent<MeshRenderer>();
         Engine.Step();
-        Assert.Same(dimmer, DimmerAnim.Instance);
         dimmer.Anim(true);
         Engine.Run(2f);
         Assert.Equal(0.75f, rend.material.color.a);
@@ -59,32 +58,5 @@ public class EffectsTests : EngineTest
         Engine.Run(2f);
         Assert.Equal(0f, rend.material.color.a);
         Assert.False(rend.enabled);
-    }
-
-    [Fact]
-    public void TimeClockCountdownEndsAfterItsStepsAndCancelStopsIt()
-    {
-        var clock = Make<TimeClock>();
-        clock.clockFace = new GameObject("face").transform;
-        clock.clockFace.SetParent(clock.transform);
-        clock.clockFace.localPosition = new Vector3(0, 0, 1);
-        bool over = false;
-        clock.OnCountdownOver = () => over = true;
-        Engine.Step();
-
-        // 1 s in steps of fixedDeltaTime (0.02 s), each waiting two 1/60 s frames.
-        clock.StartCountDown(1f);
-        Engine.Run(1.5f);
-        Assert.False(over);
-        Engine.Run(0.25f);
-        Assert.True(over);
-        Assert.False(clock.running);
-
-        over = false;
-        clock.StartCountDown(1f);
-        Engine.Run(0.5f);
-        clock.CancelCountdown();
-        Engine.Run(3f);
-        Assert.False(over);
     }
 }

@@ -11,21 +11,21 @@ public abstract class GameTest : EngineTest
         Start();
     }
 
-    /// <summary>A new run of the app on the same saved prefs.</summary>
-    protected void Restart()
+    /// <summary>A new run of the app on the same saved prefs, of the given build.</summary>
+    protected void Restart(BuildTypeManager.BuildTypePlatform platform = BuildTypeManager.BuildTypePlatform.googlePlay)
     {
         Engine.Reset();
-        Start();
+        Start(platform);
     }
 
-    void Start()
+    void Start(BuildTypeManager.BuildTypePlatform platform = BuildTypeManager.BuildTypePlatform.googlePlay)
     {
         PluginManager.Reset();
         Billing.Reset();
         StandInSettings.ClearOverrides();
         Cheetah.CMPSDKBindings.Reports.Clear();
         GameDataManager.applicationLaunchType = GameDataManager.ApplicationLaunchType.notDetermined;
-        Scene.Build();
+        Scene.Build(platform);
         Engine.Step();
         Scene.AfterStart();
     }

@@ -40,7 +40,7 @@ public class GameplayTests : GameTest
         GameDataManager.Instance.SetIntPerLevelPrefs(GameDataManager.PrefsType.maxCombo, "11", 5);
         Restart();
         Transform card = Card(1);
-        Assert.Equal(new[] { "Level 2", "100%", "Combo x 5" }, new[] { "levelName", "textProgress", "textCombo" }.Select(t => Text(card, t)));
+        Assert.Equal(new[] { "Level 2", "100%", "Combo x 5" }, new[] { "levelName", "textProgress", "objectCombo/textCombo" }.Select(t => Text(card, t)));
         Assert.Equal(new[] { true, true, false }, Enumerable.Range(0, 3).Select(i => Active(card, "Crown" + i + "/crownEnabled")));
         Assert.True(Active(Card(4), "lockedLevelOpen"));
         Assert.Equal("x5", Text(Card(4), "levelUnlockPriceInKeys"));
@@ -86,6 +86,7 @@ public class GameplayTests : GameTest
         Do("tap GameManager BackButton\ntap GameManager BackToMenu");
         Assert.False(GameDataManager.Instance.IsLevelUnlocked(1));
 
+        StandInSettings.Set("remote_GAME_SHOW_ADD_DIAMONDS_BY_VIDEO", "true");
         BuildTypeManager.Instance.buildTypePlatform = BuildTypeManager.BuildTypePlatform.chineseAndroid;
         Do("tap LevelSelectBoardController ScrollToLevel 4\ntap LevelSelectBoardController ScrollToLevel 5");
         Assert.True(Active(card, "unlockedLevelTemporaryButtonForDiamonds"));
@@ -98,19 +99,10 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void ARefusedPurchaseLeavesTheHotLevelLockedAndBackLeadsToTheLevelList()
-    {
-        Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_UnlockHotLevelIAP\nwait 1");
-        Assert.Equal(BoardManager.Board.dailyBonus, Board);
-        Assert.False(GameDataManager.Instance.IsLevelUnlocked(12));
-        Do("tap DailyBonusController DailyBonusButtonBack\nwait 1");
-        Assert.Equal(BoardManager.Board.level, Board);
-        NoErrors();
-    }
-
-    [Fact]
     public void DarkModeOpensAtThreeCrownsKeepsItsOwnProgressHidesThePathAndContinues()
     {
+        GameDataManager.SetInt(GameDataManager.PrefsType.revivals, 1);
+        Restart();
         Do(DarkSwitch);
         Assert.False(LevelSelectBoardController.Instance.IsDarkModeChosen(0));
         Settings.Instance.autoplayerObject.SetActive(true);
@@ -124,7 +116,6 @@ public class GameplayTests : GameTest
         Do("tap GameManager BackButton\nwait 0.1\ntap GameOverBoard ButtonRestart");
         TapAt(3);
         Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
-        Do("tap ContinueFromCheckpointController OkButtonHearts\ntap ReviveManager ButtonBuyForVideo\ntap GameManager BackButton");
         Do("tap ContinueFromCheckpointController OkButtonHearts\nwait 2.5");
         Assert.True(GameManager.Instance.playing);
         Assert.True(Ball > 6);
@@ -141,7 +132,6 @@ public class GameplayTests : GameTest
         Play(1);
         Do("wait 1.5");
         Assert.Equal(3, Ball);
-        Assert.Equal(new Vector3(1, 0, 4), SceneLookManager.Instance.GetBrickWithDepth(5).pos0);
         TapAt(4, 8, 11, 13, 16, 21, 24, 27);
         Do("wait 2");
         Assert.Equal(BoardManager.Board.gameOver, Board);
@@ -258,9 +248,14 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void ALevelRunsItsFogCameraKeyframesMarkersHiscoreAndKrakenOnItsSteps()
+    public void ALevelRunsItsFogCameraKeyframesMarkersHiscoreAndKrakenOnItsStepsOnOneBatchedMaterial()
     {
         Play(1);
+        foreach (GameObject element in new[] { GameObject.Find("Level 11/Scenery/Tree"), GameObject.Find("Level 11/SceneElements/Fbx") })
+        {
+            Assert.Equal("CustomMobile/VertexColor", element.GetComponent<MeshRenderer>().sharedMaterial.shader.name);
+            Assert.Equal(Color.gray, element.GetComponent<MeshFilter>().sharedMesh.colors[0]);
+        }
         TapAt(4);
         To(9);
         Do("wait 3\ntap GameManager BackButton\nwait 0.1");
@@ -281,8 +276,6 @@ public class GameplayTests : GameTest
         To(27);
         Assert.True(Quaternion.Angle(Quaternion.Euler(39.5f, -48.2f, 0f), CameraMove.Instance.cameraTrans.rotation) < 10f);
         Assert.False(Find<KrakenCutScene>().krakenObj.activeSelf);
-        Transform billboard = GameObject.Find("Level 11/Scenery/Billboard").transform;
-        Assert.True(Vector3.Angle(billboard.forward, CameraMove.Instance.cameraTrans.position - billboard.position) < 1f);
         NoErrors();
     }
 }

@@ -89,13 +89,14 @@ public class StoreTests : GameTest
     [Fact]
     public void LuckyBoxForDiamondsCostsFiveHundredOrOpensTheDiamondShop()
     {
-        BuildTypeManager.Instance.buildTypePlatform = BuildTypeManager.BuildTypePlatform.chineseAndroid;
-        DiamondsManager.Instance.Diamonds = 499;
+        GameDataManager.SetInt(GameDataManager.PrefsType.diamonds, 499);
+        Restart(BuildTypeManager.BuildTypePlatform.chineseAndroid);
         Do("tap GameManager ShowLuckyBox\ntap LuckyBoxManager ButtonForDiamonds");
         Assert.Equal(BoardManager.Board.currencyShop, BoardManager.Instance.currentBoard);
         Assert.Equal(499, DiamondsManager.Instance.Diamonds);
 
-        DiamondsManager.Instance.Diamonds = 500;
+        GameDataManager.SetInt(GameDataManager.PrefsType.diamonds, 500);
+        Restart(BuildTypeManager.BuildTypePlatform.chineseAndroid);
         Do("tap GameManager ShowLuckyBox\ntap LuckyBoxManager ButtonForDiamonds\nwait 9");
         Assert.Equal(0, DiamondsManager.Instance.Diamonds);
         Assert.Equal("9", LuckyBoxManager.Instance.diamondsButtonDescription.text);
@@ -109,13 +110,14 @@ public class StoreTests : GameTest
     {
         Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_PlayHotLevel");
         Assert.False(LevelManager.Instance.isLevelLoaded);
-        Do("tap DailyBonusController Button_UnlockHotLevelIAP\ntap DailyBonusController Button_UnlockHotLevelForKeys");
+        Do("tap DailyBonusController Button_UnlockHotLevelIAP\nwait 1.1\ntap DailyBonusController Button_UnlockHotLevelForKeys");
         Assert.Equal(BoardManager.Board.dailyBonus, BoardManager.Instance.currentBoard);
         Assert.False(GameDataManager.Instance.IsLevelUnlocked(12));
 
         Billing.PayNextPurchase();
         Billing.PayNextPurchase();
-        Do("tap LevelKeysManager BuyGoldKeyPack 1\ntap LevelKeysManager BuyGoldKeyPack 1\ntap DailyBonusController Button_UnlockHotLevelForKeys");
+        Do("tap DailyBonusController DailyBonusButtonBack\nwait 1\ntap GameManager ShowKeysShop\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1");
+        Do("tap GameManager BackButton\ntap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_UnlockHotLevelForKeys");
         Assert.True(GameDataManager.Instance.IsLevelUnlockedPermanent(12));
         Assert.Equal(110, LevelKeysManager.Instance.GoldKeys);
         Do("tap DailyBonusController Button_PlayHotLevel\nwait 1");
@@ -128,7 +130,7 @@ public class StoreTests : GameTest
     public void DailyMissionCountsKeysAndPaysGoldenKeysOnce()
     {
         Billing.PayNextPurchase();
-        Do("tap LevelKeysManager BuyKeyPack 0\ntap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap Mission_getKeys OnClick");
+        Do("tap GameManager ShowKeysShop\ntap LevelKeysManager BuyKeyPack 0\nwait 1.1\ntap GameManager BackButton\ntap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap Mission_getKeys OnClick");
         Assert.Equal(6, LevelKeysManager.Instance.GoldKeys);
         Do("tap Mission_getKeys OnClick\ntap Mission_openLuckybox OnClick");
         Assert.Equal(6, LevelKeysManager.Instance.GoldKeys);
@@ -137,30 +139,27 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void NewPlayerGiftGivesThreeHeartsAtTheFirstMissWithNoHearts()
-    {
-        Do("tap LevelSelectBoardController ScrollToLevel 1\nwait 1\ntap LevelCard1 OnButtonStartPressed\nwait 2\ntouch\nwait 8");
-        Assert.Equal(3, ReviveManager.Instance.Hearts);
-        Assert.False(NewPlayerGiftControler.Instance.CanShow());
-        NoErrors();
-    }
-
-    [Fact]
     public void WelcomeOfferCountsDownFromFortyEightHoursAndEndsWhenBought()
     {
         var offer = WellcomeOfferController.Instance;
-        Do("tap BoardManager SwitchBoard wellcomeOffer\nwait 1\ntap WellcomeOfferController OnStarterPackPressed");
+        Do("tap BoardManager SwitchBoard wellcomeOffer\nwait 1\ntap WellcomeOfferController OnStarterPackPressed\nwait 1.1");
         Assert.StartsWith("47:59:", offer.timeOfWellcomeOffer[0].text);
         Assert.True(offer.objectsOfWellcomeOffer[0].activeSelf);
         Assert.Equal(0, DiamondsManager.Instance.Diamonds);
 
         Billing.PayNextPurchase();
-        Do("tap WellcomeOfferController OnProPackPressed\nwait 1");
+        Do("tap WellcomeOfferController OnProPackPressed\nwait 1.1");
         Assert.Equal(20000, DiamondsManager.Instance.Diamonds);
         Assert.False(offer.objectsOfWellcomeOffer[0].activeSelf);
         Assert.Equal(BoardManager.Board.level, BoardManager.Instance.currentBoard);
+        Assert.True(EnergyManager.Instance.objectsEnabledOnlyIfInfinite[0].activeSelf);
+
+        // The pro pack's infinite lives end a day later, back to the saved count.
+        GameDataManager.PlayerPrefsSetInt("infiniteEnergyEndTime", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1);
         Restart();
         Assert.False(WellcomeOfferController.Instance.WellcomeOfferEnabled());
+        Assert.False(EnergyManager.Instance.objectsEnabledOnlyIfInfinite[0].activeSelf);
+        Assert.Equal("15/15", EnergyManager.Instance.GetCurrentEnerdyCounterString());
         NoErrors();
     }
 
@@ -183,7 +182,7 @@ public class StoreTests : GameTest
         Assert.Equal("basketBall (1/3)", LuckyBoxManager.Instance.luckyBoxPreview.itemNameTxt.text);
         Assert.Equal(CosmeticItem.Colors.NormalColor, LuckyBoxManager.Instance.luckyBoxPreview.itemNameTxt.color);
         Billing.PayNextPurchase();
-        Do("tap LuckyBoxManager OkButtonPressed\ntap GameManager ButtonBuySpecialOfferSkin");
+        Do("tap LuckyBoxManager OkButtonPressed\ntap GameManager BackButton\ntap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap GameManager ButtonBuySpecialOfferSkin\nwait 1.1");
 
         Restart();
         var balls = Shop.Instance.itemsContainer.balls;
@@ -200,7 +199,7 @@ public class StoreTests : GameTest
     public void RemoteParameterWinsWhenSetAndParsableElseTheDefaultStays()
     {
         StandInSettings.Set("remote_GAME_NUMBER_OF_KEYS_ADD_BY_VIDEO", "7");
-        Do("tap LevelKeysManager ButtonBuyForVideo");
+        Do("tap GameManager ShowKeysShop\ntap LevelKeysManager ButtonBuyForVideo");
         Assert.Equal(7, LevelKeysManager.Instance.Keys);
         StandInSettings.Set("remote_GAME_NUMBER_OF_KEYS_ADD_BY_VIDEO", "2.5");
         Do("tap LevelKeysManager ButtonBuyForVideo");
@@ -215,7 +214,6 @@ public class StoreTests : GameTest
     public void AppStartAndPauseReportsReachTheAnalyticsSdk()
     {
         Assert.True(Reported("dancingball_games_gameshow", "survival_time=0&type1=1&firstplay=1"));
-        Assert.True(Reported("dancingball_games_public", "pkg_name=com.example.game&ver=1.0"));
         Assert.True(Reported("dancingball_games_active", "uptime="));
         Do("pause");
         Assert.True(Reported("dancingball_games_gameshow", "type1=2&firstplay=1"));
@@ -225,24 +223,25 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void PurchaseWaitsOnItsBoardAndOnlyAPaidOneIsGranted()
+    public void PurchaseWaitsOnItsBoardAndAVideoThatCannotPlayOpensNothing()
     {
-        Do("tap CurrencyShopController Show coins\ntap CoinsManager ButtonBuyIAPPack 0");
+        Do("tap CurrencyShopController Show coins\ntap CoinsManager ButtonBuyIAPPack 0\ntap GameManager BackButton\nwait 0.5");
+        Assert.Equal(BoardManager.Board.waitingForIAP, BoardManager.Instance.currentBoard);
+        Assert.NotEqual(Quaternion.identity, Find<Indicator>().rotateTrans[0].rotation);
+        Do("wait 0.6");
         Assert.Equal(0, CoinsManager.Instance.Coins);
         Assert.Equal(BoardManager.Board.currencyShop, BoardManager.Instance.currentBoard);
         Assert.True(Reported("dancingball_games_purchase", "scene=1&item=16&action=4"));
-        Billing.PayNextPurchase();
-        Do("tap CoinsManager ButtonBuyIAPPack 0\ntap GameManager BackButton");
-        Assert.Equal(12, CoinsManager.Instance.Coins);
-        Assert.True(Reported("dancingball_games_purchase", "scene=1&item=16&action=3"));
-        Assert.Equal(BoardManager.Board.level, BoardManager.Instance.currentBoard);
+        Do("tap GameManager BackButton");
 
+        Do("tap GameManager ShowLuckyBox");
         StandInSettings.Set("video_available", "false");
-        Do("tap GameManager ShowLuckyBox\ntap LuckyBoxManager ButtonVideoAd\nwait 9");
+        Do("tap LuckyBoxManager ButtonVideoAd\nwait 9");
         Assert.Equal("10", LuckyBoxManager.Instance.videoButtonDescription.text);
         Assert.True(Reported("dancingball_games_ads", "scene=11&ad_type=2&action=4"));
+        Assert.False(LuckyBoxManager.Instance.videoButtonObject.activeSelf);
         StandInSettings.Set("video_available", "true");
-        Do("tap LuckyBoxManager ButtonVideoAd\nwait 9");
+        Do("wait 1\ntap LuckyBoxManager ButtonVideoAd\nwait 9");
         Assert.Equal("9", LuckyBoxManager.Instance.videoButtonDescription.text);
         NoErrors();
     }

@@ -7,11 +7,10 @@ namespace Cheetah
 {
     public static class CMPSDKBindings
     {
-        public static bool Initialized { get; private set; }
         /// <summary>Every report received, in order: (category, data).</summary>
         public static readonly List<KeyValuePair<string, string>> Reports = new List<KeyValuePair<string, string>>();
 
-        public static void BELNERENInitCMPlaySDK() { Initialized = true; }
+        public static void BELNERENInitCMPlaySDK() { }
 
         public static void BELNERENReportData(string category, string data)
         {

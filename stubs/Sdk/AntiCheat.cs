@@ -6,15 +6,13 @@ using UnityEngine;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+    public struct ObscuredInt
     {
         readonly int value;
         ObscuredInt(int value) { this.value = value; }
         public int GetDecrypted() { return value; }
         public static implicit operator ObscuredInt(int v) { return new ObscuredInt(v); }
         public static implicit operator int(ObscuredInt v) { return v.value; }
-        public bool Equals(ObscuredInt other) { return value == other.value; }
-        public int CompareTo(ObscuredInt other) { return value.CompareTo(other.value); }
         public override bool Equals(object obj) { return obj is ObscuredInt o && o.value == value; }
         public override int GetHashCode() { return value.GetHashCode(); }
         public override string ToString() { return value.ToString(); }

@@ -1,5 +1,6 @@
-// Stand-ins for the app store's billing and the ad network. Billing answers every purchase unpaid;
-// only a test's own call (PayNextPurchase) makes the next one pay. Prices come from the "prices"
+// Stand-ins for the app store's billing and the ad network. Billing answers every purchase unpaid,
+// a second after it is asked (the store's own dialog); only a test's own call (PayNextPurchase)
+// makes the next one pay. Prices come from the "prices"
 // section of standin.json. A rewarded video is available when the setting "video_available" says
 // so and, shown, completes with its reward; interstitials show and close.
 using System;
@@ -19,8 +20,11 @@ public static class Billing
     {
         bool paid = paidPurchases > 0;
         if (paid) paidPurchases--;
-        Debug.Log("[billing] " + productId + (paid ? ": paid" : ": not paid"));
-        onResult(paid);
+        Engine.Answer(1f, () =>
+        {
+            Debug.Log("[billing] " + productId + (paid ? ": paid" : ": not paid"));
+            onResult(paid);
+        });
     }
 
     public static string GetFormattedPrice(string productId)

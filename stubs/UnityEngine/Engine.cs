@@ -22,6 +22,7 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
+        static readonly List<KeyValuePair<float, Action>> answers = new List<KeyValuePair<float, Action>>();
         static readonly HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int suppressLifecycle;
@@ -35,11 +36,11 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in Objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-            Objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); overlaps.Clear();
+            Objects.Clear(); coroutines.Clear(); invokes.Clear(); answers.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); overlaps.Clear();
             Errors.Clear();
             Time.Reset();
             Input.Reset();
-            Random.InitState(1);
+            Random.InitState(Environment.TickCount);
             Application.OpenedURLs.Clear();
             PlayerPrefs.Reload();
         }
@@ -61,6 +62,12 @@ namespace UnityEngine
             foreach (MonoBehaviour b in scripts.Where(b => b.started))
                 if (!b.destroyed && b.isActiveAndEnabled) Call(b, "Update");
             RunInvokes();
+            foreach (var a in answers.Where(a => a.Key <= Time.realtimeSinceStartup + 1e-5f).ToList())
+            {
+                answers.Remove(a);
+                try { a.Value(); }
+                catch (Exception ex) { Errors.Add(ex); Debug.LogError(ex.ToString()); }
+            }
             RunCoroutines(false);
             foreach (MonoBehaviour b in scripts.Where(b => b.started))
                 if (!b.destroyed && b.isActiveAndEnabled) Call(b, "LateUpdate");
@@ -290,7 +297,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w: co.waitingOn = Time.time + w.seconds; break;
                 case WaitForSecondsRealtime w: co.waitingOn = new Realtime { at = Time.realtimeSinceStartup + w.seconds }; break;
-                case CustomYieldInstruction c: co.waitingOn = c; break;
                 case IEnumerator nested: co.waitingOn = StartCoroutine(co.owner, nested, null); break;
                 default: co.waitingOn = y; break;
             }
@@ -306,7 +312,6 @@ namespace UnityEngine
                 case float at: return !endOfFrame && Time.time >= at - 1e-5f;
                 case Realtime r: return !endOfFrame && Time.realtimeSinceStartup >= r.at - 1e-5f;
                 case Coroutine nested: return nested.done;
-                case CustomYieldInstruction c: return !endOfFrame && !c.keepWaiting;
                 default: return !endOfFrame && Time.frameCount > co.startedFrame;
             }
         }
@@ -328,6 +333,12 @@ namespace UnityEngine
                 co.done = true;
                 coroutines.Remove(co);
             }
+        }
+
+        /// <summary>An outside service (the store) answers after the given seconds of unscaled time.</summary>
+        internal static void Answer(float seconds, Action action)
+        {
+            answers.Add(new KeyValuePair<float, Action>(Time.realtimeSinceStartup + seconds, action));
         }
 
         // Invoke
@@ -483,13 +494,5 @@ namespace UnityEngine
                 }
             return copy;
         }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
     }
 }

@@ -41,11 +41,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Where the log goes; the console unless a host or a test sets it.</summary>
-        public static Action<string> Output = s => Console.WriteLine(s);
-        public static void Log(object message) { Output(message?.ToString()); }
-        public static void LogWarning(object message) { Output("Warning: " + message); }
-        public static void LogError(object message) { Output("Error: " + message); }
+        public static void Log(object message) { Console.WriteLine(message?.ToString()); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }

@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine's UI (UnityEngine.UI, Canvas) and the small namespaces the game
-// names (SceneManagement, EventSystems, Networking, SocialPlatforms): components that keep their
-// values.
-using System;
+// Stand-in for the Unity engine's UI (UnityEngine.UI, Canvas): components that keep their values.
+// The namespaces the game only names in a using (SceneManagement, EventSystems, Networking,
+// SocialPlatforms) each hold one internal type, so that they exist for the compiler.
 
 namespace UnityEngine
 {
@@ -16,15 +15,13 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1f;
@@ -40,22 +37,10 @@ namespace UnityEngine.UI
     public class CanvasScaler : MonoBehaviour { }
 }
 
-namespace UnityEngine.SceneManagement
-{
-    public static class SceneManager { }
-}
+namespace UnityEngine.SceneManagement { static class Namespace { } }
 
-namespace UnityEngine.EventSystems
-{
-    public class EventSystem : MonoBehaviour { }
-}
+namespace UnityEngine.EventSystems { static class Namespace { } }
 
-namespace UnityEngine.Networking
-{
-    public class UnityWebRequest { }
-}
+namespace UnityEngine.Networking { static class Namespace { } }
 
-namespace UnityEngine.SocialPlatforms
-{
-    public interface ILocalUser { }
-}
+namespace UnityEngine.SocialPlatforms { static class Namespace { } }

@@ -186,8 +186,10 @@ public static class Scene
             { BoardManager.Board.about, typeof(AboutBoardController) },
             { BoardManager.Board.continueFromCheckpoint, typeof(ContinueFromCheckpointController) },
         };
+        // Twenty boards, as the scene has them; those between waitingForIAP and
+        // continueFromCheckpoint are blank.
         var boards = new GuiBoard[20];
-        foreach (BoardManager.Board b in Enum.GetValues(typeof(BoardManager.Board)))
+        foreach (BoardManager.Board b in Enumerable.Range(0, boards.Length).Cast<BoardManager.Board>())
         {
             Type controller;
             var types = new List<Type> { typeof(GuiBoard) };

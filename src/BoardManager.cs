@@ -50,7 +50,7 @@ public class BoardManager : MonoBehaviour
     {
         for (int i = 0; i < boards.Length; i++)
         {
-            if (boards[i] != null && i != (int)currentBoard)
+            if (i != (int)currentBoard)
                 boards[i].HideWithoutDimmers();
         }
         ShowBoard(currentBoard);

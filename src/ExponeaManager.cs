@@ -14,13 +14,7 @@ public class ExponeaManager : MonoBehaviour
         get
         {
             if (instance == null)
-            {
                 instance = FindObjectOfType(typeof(ExponeaManager)) as ExponeaManager;
-                if (instance == null)
-                {
-                    Debug.LogError("ExponeaManager instance not found.");
-                }
-            }
             return instance;
         }
     }

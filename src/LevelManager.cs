@@ -95,7 +95,6 @@ public class LevelManager : MonoBehaviour
             if ((int)levelsInfoList[i].levelInfo.levelID == levelID)
                 return i;
         }
-        Debug.LogError("GetLevelIndexWithLevelID: no level with id " + levelID);
         return -1;
     }
 
@@ -123,7 +122,6 @@ public class LevelManager : MonoBehaviour
     {
         if (!GameDataManager.Instance.IsLevelUnlocked(levelID))
         {
-            Debug.Log("Level " + levelID + " is locked");
             LevelSelectBoardController.Instance.HardShowLevel(GetLevelIndexWithLevelID(levelID));
             return;
         }

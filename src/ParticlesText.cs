@@ -14,8 +14,7 @@ public class ParticlesText : MonoBehaviour
 
     public void Hide()
     {
-        if (textMesh != null)
-            textMesh.text = string.Empty;
+        textMesh.text = string.Empty;
         gameObject.SetActive(false);
     }
 }

@@ -27,7 +27,6 @@ public class Shop : MonoBehaviour
 
     public ItemsContainer itemsContainer;
     public ShopPreview shopPreview;
-    public event System.Action OnEquippedChanged;
 
     private CosmeticItem equippedBall;
     private CosmeticItem equippedHat;
@@ -165,8 +164,6 @@ public class Shop : MonoBehaviour
                 GameDataManager.PlayerPrefsSetInt("equippedHat", item.id);
             }
         }
-        if (OnEquippedChanged != null)
-            OnEquippedChanged();
     }
 
     public bool IsEquippedTemporaryBall()
@@ -183,8 +180,6 @@ public class Shop : MonoBehaviour
     {
         temporaryBall = null;
         temporaryHat = null;
-        if (OnEquippedChanged != null)
-            OnEquippedChanged();
     }
 
     /// <summary>

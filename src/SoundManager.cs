@@ -28,7 +28,6 @@ public class SoundManager : MonoBehaviour
     }
 
     public AudioClip[] clips;
-    public bool muted;
     private AudioSource[] sources;
 
     void Awake()
@@ -39,7 +38,7 @@ public class SoundManager : MonoBehaviour
         {
             sources[i] = gameObject.AddComponent<AudioSource>();
             sources[i].playOnAwake = false;
-            sources[i].clip = clips != null && i < clips.Length ? clips[i] : null;
+            sources[i].clip = clips[i];
         }
     }
 
@@ -58,9 +57,6 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void Play(Sound sound, float volume, float pitch, bool restart = true)
     {
-        if (muted || sources == null)
-            return;
-
         AudioSource source = sources[(int)sound];
         if (source.isPlaying && !restart)
             return;

@@ -42,7 +42,7 @@ public class TextTranslator : MonoBehaviour
     {
         if (text == null)
             text = GetComponent<Text>();
-        if (text == null || string.IsNullOrEmpty(key))
+        if (string.IsNullOrEmpty(key))
             return;
 
         text.text = Translator.GetValidatedString(key) + suffix;

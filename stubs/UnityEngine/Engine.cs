@@ -32,10 +32,11 @@ namespace UnityEngine
 
         class InvokeEntry { public MonoBehaviour owner; public string name; public float at; }
 
-        /// <summary>Destroys every object and restarts the clock (a new run of the player).</summary>
+        /// <summary>Destroys every object, each script hearing OnDisable and OnDestroy as when the
+        /// player quits, and restarts the clock (a new run of the player).</summary>
         public static void Reset()
         {
-            foreach (GameObject g in Objects.ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
+            foreach (GameObject g in Objects.ToList()) { foreach (Component c in g.components.ToList()) DestroyComponent(c); g.destroyed = true; }
             Objects.Clear(); coroutines.Clear(); invokes.Clear(); answers.Clear(); pendingDestroy.Clear(); timedDestroy.Clear(); overlaps.Clear();
             Errors.Clear();
             Time.Reset();

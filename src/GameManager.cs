@@ -213,6 +213,7 @@ public class GameManager : MonoBehaviour
         levelWin = true;
         runCrowns++;
         ExponeaManager.Instance.endLevelParameters.deathCause = ExponeaManager.EndLevelParameters.DeathCause.level_completed;
+        GameOverBoard.Instance.SaveRun(true);
         if (OnGameLevelWin != null)
             OnGameLevelWin();
 
@@ -220,7 +221,6 @@ public class GameManager : MonoBehaviour
         if (kraken != null)
             kraken.PlayFinishAnim();
 
-        GameOverBoard.Instance.SaveRun(true);
         GameDataManager.Instance.UpdateUnlockedLevels();
         BELNERENInfocCalls.LevelComplete(currentLevelID, LevelManager.Instance.currentLevelInfo.levelName, UseHardMode ? "extreme" : "normal", MissionsManager.Instance.PlayerLevel, BELNERENInfocCalls.retryAmountForLevelID(currentLevelID, UseHardMode ? "extreme" : "normal"), 0);
         continueGame = false;
@@ -247,6 +247,7 @@ public class GameManager : MonoBehaviour
     public void SetPause(bool pause)
     {
         paused = pause && playing;
+        GameTimer.Instance.DisableSlowDown();
         Time.timeScale = paused ? 0f : 1f;
         if (paused)
             BoardManager.Instance.SwitchBoard(BoardManager.Board.pause);
@@ -276,6 +277,10 @@ public class GameManager : MonoBehaviour
                 break;
             case BoardManager.Board.continueFromCheckpoint:
                 ContinueFromCheckpointController.Instance.BackButton();
+                break;
+            case BoardManager.Board.dailyBonus when playSound:
+                // The board's own back; it closes the board through BackButton(false).
+                DailyBonusController.Instance.DailyBonusButtonBack();
                 break;
             case BoardManager.Board.goldenKeyPopup:
                 // The popup came instead of the won level's results board: closing it shows them.

@@ -128,6 +128,9 @@ public class LevelManager : MonoBehaviour
             return;
         }
 
+        // Per-round counters are reset before the level starts.
+        BELNERENInfocCalls.ClearReviveTimes();
+        BELNERENInfocCalls.ClearDiamondsGetsInThisRound();
         GameManager.Instance.currentLevelID = levelID;
         GameManager.Instance.continueGame = false;
         GameManager.Instance.darkModeEnabled = LevelSelectBoardController.Instance.IsDarkModeChosen(GetLevelIndexWithLevelID(levelID));
@@ -186,6 +189,10 @@ public class LevelManager : MonoBehaviour
         SceneLookManager.Instance.SetBricks(bricks);
         GameTimer.Instance.SetLevel(currentLevelInfo, inputTab);
         PlayerMovingTowards.Instance.PlaceOnBrick(bricks[0]);
+        LevelColorInfo colors = levelsInfoList[GetLevelIndexWithLevelID(levelID)].levelColorInfo;
+        PlayerMovingTowards.Instance.hiscoreMarker.ChangeColor(colors.guiColorPathMarkerText, colors.guiColorPathMarkerBg, colors.guiHiscoreColor);
+        for (int i = 0; i < PlayerMovingTowards.Instance.checkpointMarkers.Length; i++)
+            PlayerMovingTowards.Instance.checkpointMarkers[i].ChangeColor(colors.guiColor, colors.guiColorPathMarkerBg);
         isLevelLoaded = true;
 
         if (OnLevelLoadIsDone != null)

@@ -795,9 +795,6 @@ public class MenuLevelObject : MonoBehaviour
 
         if (visible)
         {
-            // Per-round counters are reset before the level starts.
-            BELNERENInfocCalls.ClearReviveTimes();
-            BELNERENInfocCalls.ClearDiamondsGetsInThisRound();
             LevelManager.Instance.StartLevelButtonPressed(this.levelID);
         }
         else

@@ -140,7 +140,7 @@ public class PathCheckpointMarker : MonoBehaviour
 
     private void UnHighlightCheckpoint()
     {
-        // Restores the stored colours. They are transparent black until ChangeColor has run.
+        // Restores the colours ChangeColor stored when the level was loaded.
         spriteRend.color = currentSpriteColor;
         spriteBGRend.color = currentSpriteBgColor;
     }

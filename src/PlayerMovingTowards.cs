@@ -103,6 +103,9 @@ public class PlayerMovingTowards : MonoBehaviour
         Brick leftBrick = currentPlayerBrick;
         if (leftBrick.NeedsInput && !leftBrick.InputDown)
         {
+            // A miss ends the first-input protection, but not on the brick a continue starts from.
+            if (leftBrick != SceneLookManager.Instance.GetFirstBrick())
+                TutorialManager.Instance.gameOverProtectionToFirstInput = false;
             if (!TutorialManager.Instance.GameOverProtection)
             {
                 GameManager.Instance.GameOver(leftBrick.turnBrick != null ? ExponeaManager.EndLevelParameters.DeathCause.missed_turn : ExponeaManager.EndLevelParameters.DeathCause.missed_jump);

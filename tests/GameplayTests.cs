@@ -97,13 +97,18 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void ARefusedPurchaseLeavesTheHotLevelLockedAndBackLeadsToTheLevelList()
+    public void ARefusedPurchaseLeavesTheHotLevelLockedAndEitherBackLeadsToTheLevelList()
     {
         Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_UnlockHotLevelIAP\nwait 1");
         Assert.Equal(BoardManager.Board.dailyBonus, Board);
         Assert.False(GameDataManager.Instance.IsLevelUnlocked(12));
         Do("tap DailyBonusController DailyBonusButtonBack\nwait 1");
         Assert.Equal(BoardManager.Board.level, Board);
+        Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap GameManager BackButton\nwait 1");
+        Assert.Equal(BoardManager.Board.level, Board);
+        Assert.Equal(0, LevelSelectBoardController.Instance.currentLevelIndexOnList);
+        Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1");
+        Assert.Equal(12, LevelSelectBoardController.Instance.currentLevelIndexOnList);
         NoErrors();
     }
 
@@ -173,6 +178,50 @@ public class GameplayTests : GameTest
         Do("wait 1.1");
         Assert.True(GameManager.Instance.playing);
         Assert.Equal(8, Ball);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ATapBeforeTheFirstTurnIsForgivenButAMissedTurnEndsTheRun()
+    {
+        Play(1);
+        TapAt(1);
+        To(5);
+        Assert.False(GameManager.Instance.playing);
+        Assert.Equal(4, Ball);
+        Assert.Equal("14/15", EnergyManager.Instance.GetCurrentEnerdyCounterString());
+        NoErrors();
+    }
+
+    [Fact]
+    public void AReplayOfTheWonTutorialLevelHasNoTutorialAndReportsOnlyItsOwnRound()
+    {
+        Do("tap LevelCard0 OnButtonStartPressed");
+        TapAt(4, 8, 11, 13, 16, 21, 24, 27);
+        Do("wait 2\ntap GameOverBoard ButtonRestart");
+        To(4);
+        Do("wait 0.2");
+        Assert.False(TutorialManager.Instance.tutorialMessageAnim.show);
+        Assert.Equal(1f, Time.timeScale);
+        TapAt(4, 6);
+        Assert.False(GameManager.Instance.playing);
+        string report = Cheetah.CMPSDKBindings.Reports.Last(r => r.Key == "dancingball_games_levelnum").Value;
+        Assert.Contains("&score=20&", report);
+        Assert.Contains("&diamonds=0&", report);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APauseHoldsInTheTutorialsSlowDownAndTheCountdownResumesAtNormalSpeed()
+    {
+        Do("tap LevelCard0 OnButtonStartPressed");
+        To(4);
+        Do("wait 0.2\npause\nwait 3");
+        Assert.Equal(4, Ball);
+        Assert.Equal(0f, Time.timeScale);
+        Do("resume\ntap GameManager BackButton\nwait 3.1");
+        Assert.False(GameManager.Instance.paused);
+        Assert.Equal(1f, Time.timeScale);
         NoErrors();
     }
 
@@ -269,6 +318,9 @@ public class GameplayTests : GameTest
         Assert.True(player.hiscoreMarker.gameObject.activeSelf);
         Assert.Equal(SceneLookManager.Instance.GetBrickWithDepth(8).pos0, player.hiscoreParticle.transform.position);
         Assert.True(player.checkpointMarkers.All(m => m.gameObject.activeSelf));
+        LevelColorInfo colors = LevelManager.Instance.levelsInfoList[1].levelColorInfo;
+        Assert.Equal(new[] { colors.guiColorPathMarkerText, colors.guiHiscoreColor }, new[] { player.hiscoreMarker.texts[0].color, player.hiscoreMarker.hiscoreRends[0].material.color });
+        Assert.Equal(new[] { Color.white, new Color(0, 0, 0, 0.5f) }, new[] { player.checkpointMarkers[1].spriteRend.color, player.checkpointMarkers[1].spriteBGRend.color });
         To(6);
         Do("wait 0.6");
         Assert.Equal(new Color(0.8f, 0.6f, 0.9f), RenderSettings.fogColor);

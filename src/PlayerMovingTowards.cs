@@ -61,8 +61,7 @@ public class PlayerMovingTowards : MonoBehaviour
     {
         PlaceOnBrick(SceneLookManager.Instance.GetFirstBrick());
         GameplayProgressController.Instance.SetProgressOfBrick(currentPlayerBrick.arrayDepth);
-        if (CameraMove.Instance != null)
-            CameraMove.Instance.HandleBrickReached(currentPlayerBrick);
+        CameraMove.Instance.HandleBrickReached(currentPlayerBrick);
         AutoplayerObject.AUTO_INPUT = false;
         DebugStartFrom.AUTO_INPUT = false;
         GameTimer.Instance.OnStep += HandleOnStep;
@@ -103,6 +102,9 @@ public class PlayerMovingTowards : MonoBehaviour
         Brick leftBrick = currentPlayerBrick;
         if (leftBrick.NeedsInput && !leftBrick.InputDown)
         {
+            // A miss ends the first-input protection, but not on the brick a continue starts from.
+            if (leftBrick != SceneLookManager.Instance.GetFirstBrick())
+                TutorialManager.Instance.gameOverProtectionToFirstInput = false;
             if (!TutorialManager.Instance.GameOverProtection)
             {
                 GameManager.Instance.GameOver(leftBrick.turnBrick != null ? ExponeaManager.EndLevelParameters.DeathCause.missed_turn : ExponeaManager.EndLevelParameters.DeathCause.missed_jump);
@@ -113,8 +115,7 @@ public class PlayerMovingTowards : MonoBehaviour
 
         currentPlayerBrick = SceneLookManager.Instance.GetBrickWithDepth(step);
         GameplayProgressController.Instance.SetProgressOfBrick(step);
-        if (CameraMove.Instance != null)
-            CameraMove.Instance.HandleBrickReached(currentPlayerBrick);
+        CameraMove.Instance.HandleBrickReached(currentPlayerBrick);
 
         if (step == LevelManager.Instance.currentLevelInfo.checkpoint1BrickID || step == LevelManager.Instance.currentLevelInfo.checkpoint2BrickID)
         {

@@ -106,7 +106,7 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void HotLevelOpensForHundredGoldenKeysButNotForARefusedPurchase()
+    public void HotLevelOpensForHundredGoldenKeysButNotForARefusedPurchaseAndBackClosesItsBoard()
     {
         Do("tap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_PlayHotLevel");
         Assert.False(LevelManager.Instance.isLevelLoaded);
@@ -116,7 +116,9 @@ public class StoreTests : GameTest
 
         Billing.PayNextPurchase();
         Billing.PayNextPurchase();
-        Do("tap DailyBonusController DailyBonusButtonBack\nwait 1\ntap GameManager ShowKeysShop\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1");
+        Do("tap GameManager BackButton\nwait 1");
+        Assert.Equal(0, LevelSelectBoardController.Instance.currentLevelIndexOnList);
+        Do("tap GameManager ShowKeysShop\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1\ntap LevelKeysManager BuyGoldKeyPack 1\nwait 1.1");
         Do("tap GameManager BackButton\ntap ReviveManager ButtonEventSpecialOffer\nwait 1\ntap DailyBonusController Button_UnlockHotLevelForKeys");
         Assert.True(GameDataManager.Instance.IsLevelUnlockedPermanent(12));
         Assert.Equal(110, LevelKeysManager.Instance.GoldKeys);

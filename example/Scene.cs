@@ -244,11 +244,14 @@ public static class Scene
         list.comboNotification.hideImmediatelyAtAwake = list.crownsNotification.hideImmediatelyAtAwake = true;
 
         var card = Make("LevelCard", prefabs, typeof(MenuLevelObject)).GetComponent<MenuLevelObject>();
-        var keys = Make("UnlockGroup", card.transform);
-        SetField(card, "unlockForKeys", Make("unlockForKeys", keys.transform));
-        Make("TxtPrice", Make("unlockForIAP", card.transform).transform, typeof(Text));
-        SetField(card, "unlockForIAP", card.transform.Find("unlockForIAP").gameObject);
-        SetField(card, "lockedLevelOpen", Make("lockedLevelOpen", card.transform, typeof(Image)));
+        // The unlock buttons sit in the locked look, which the card shows only while its level is locked.
+        var locked = Make("lockedLevelOpen", card.transform, typeof(Image));
+        SetField(card, "lockedLevelOpen", locked);
+        SetField(card, "unlockForKeys", Make("unlockForKeys", Make("UnlockGroup", locked.transform).transform));
+        Make("TxtPrice", Make("unlockForIAP", locked.transform).transform, typeof(Text));
+        SetField(card, "unlockForIAP", locked.transform.Find("unlockForIAP").gameObject);
+        foreach (string button in new[] { "unlockedLevelTemporaryButton", "unlockedLevelTemporaryButtonForDiamonds" })
+            SetField(card, button, Make(button, locked.transform));
         SetField(card, "levelStaticImage", Make("levelStaticImage", card.transform, typeof(Image)));
         SetField(card, "gradientTop", Make("gradientTop", card.transform, typeof(Image), typeof(GuiImageAnim)).GetComponent<Image>());
         SetField(card, "gradientBottom", Make("gradientBottom", card.transform, typeof(Image), typeof(GuiImageAnim)).GetComponent<Image>());
@@ -265,7 +268,13 @@ public static class Scene
         bonus.hotLevelID = LevelManager.LevelID.level12;
         var card = Make("NewLevel", board.content.transform, typeof(LayoutElement));
         Make("TextLevelName", card.transform, typeof(Text));
-        Make("TxtPriceInKeys", Make("ButtonUnlock", Make("LockedLevelOpen", card.transform).transform).transform, typeof(Text));
+        var locked = Make("LockedLevelOpen", card.transform);
+        Make("TxtPriceInKeys", Make("ButtonUnlock", locked.transform).transform, typeof(Text));
+        // The unlock buttons sit in the locked look, which the board shows only while the hot level is locked.
+        bonus.videoButtonObj = Make("videoButtonObj", locked.transform);
+        bonus.temporaryUnlockForDiamondsButtonObj = Make("temporaryUnlockForDiamondsButtonObj", locked.transform);
+        bonus.unlockAfterGetting100GoldenKeys = Make("unlockAfterGetting100GoldenKeys", locked.transform);
+        bonus.buttonIAP = Make("buttonIAP", locked.transform);
         Make("TemporaryUnlockObject", card.transform);
         bonus.newLevelObject = card.transform;
         bonus.staticImageMaskGameObject = Make("StaticImageMask", board.content.transform);
@@ -362,8 +371,8 @@ public static class Scene
             "ContinueFromCheckpointController.OkButtonHearts", "ContinueFromCheckpointController.OkButtonHeartsIAP", "ContinueFromCheckpointController.ShowVideoForCoinsButton" } },
     };
 
-    /// <summary>The buttons that the game shows and hides, and whether each is shown (the argument:
-    /// the level card's index that the button passes).</summary>
+    /// <summary>The buttons that the game shows and hides, itself or by their group, and whether each
+    /// is shown (the argument: the one that the button passes).</summary>
     static readonly Dictionary<string, Func<string, bool>> shownButtons = new Dictionary<string, Func<string, bool>>
     {
         { "CoinsManager.ButtonBuyForVideo", arg => CoinsManager.Instance.videoAdButton.activeSelf },
@@ -372,12 +381,25 @@ public static class Scene
         { "ReviveManager.ButtonBuyForVideo", arg => ReviveManager.Instance.videoAdButton.activeSelf },
         { "EnergyManager.ShowVideoToRefillEnergy", arg => EnergyManager.Instance.buyXEnergyForVideoButtonObject.activeSelf },
         { "EnergyManager.AddEnergyBuy5For100Diamonds", arg => EnergyManager.Instance.buyXEnergyForDiamondsButtonObject.activeSelf },
+        { "EnergyManager.AddEnergyButton", arg => EnergyManager.Instance.buyXEnergyButtonObject.activeSelf },
         { "EnergyManager.InfiniteEnergyButton", arg => EnergyManager.Instance.infiniteEnergyButtonObject.activeSelf },
+        { "GameManager.ButtonBuySpecialOfferSkin", arg => ReviveManager.Instance.buySkinObjects.Any(b => b.activeSelf) },
+        { "GameManager.RestartLevel", arg => Get<PauseBoardController>().buttonRestart.activeSelf },
+        { "GameManager.BackToMenu", arg => Get<PauseBoardController>().buttonMenu.activeSelf },
+        { "BoardManager.SwitchBoard", arg => arg != "wellcomeOffer" || WellcomeOfferController.Instance.objectsOfWellcomeOffer.All(o => o.activeSelf) },
         { "LuckyBoxManager.ButtonVideoAd", arg => LuckyBoxManager.Instance.videoButtonObject.activeSelf },
         { "LuckyBoxManager.ButtonForDiamonds", arg => LuckyBoxManager.Instance.diamondsButtonObject.activeSelf },
         { "LuckyBoxManager.OkButtonPressed", arg => LuckyBoxManager.Instance.okButtonAfterWin.show },
-        { "DailyBonusController.Button_UnlockHotLevelForVideo", arg => DailyBonusController.Instance.videoButtonObj.activeSelf },
-        { "DailyBonusController.Button_UnlockHotLevelForDiamonds", arg => DailyBonusController.Instance.temporaryUnlockForDiamondsButtonObj.activeSelf },
+        { "DailyBonusController.Button_UnlockHotLevelForVideo", arg => DailyBonusController.Instance.videoButtonObj.activeInHierarchy },
+        { "DailyBonusController.Button_UnlockHotLevelForDiamonds", arg => DailyBonusController.Instance.temporaryUnlockForDiamondsButtonObj.activeInHierarchy },
+        { "DailyBonusController.Button_UnlockHotLevelForKeys", arg => DailyBonusController.Instance.unlockAfterGetting100GoldenKeys.activeInHierarchy },
+        { "DailyBonusController.Button_UnlockHotLevelIAP", arg => DailyBonusController.Instance.buttonIAP.activeInHierarchy },
+        { "ContinueFromCheckpointController.OkButtonCoins", arg => ContinueFromCheckpointController.Instance.okButtonCoinsObj.activeSelf },
+        { "ContinueFromCheckpointController.ShowVideoForCoinsButton", arg => ContinueFromCheckpointController.Instance.videoAdButtonCoinsObj.activeSelf },
+        { "ContinueFromCheckpointController.OkButtonHearts", arg => ContinueFromCheckpointController.Instance.okButtonHeartsObj.activeSelf },
+        { "ContinueFromCheckpointController.OkButtonHeartsIAP", arg => ContinueFromCheckpointController.Instance.heartIAPButton.activeSelf },
+        { "AboutBoardController.ButtonDown_DataManagment", arg => AboutBoardController.Instance.dataManagementButtonObject.activeSelf },
+        { "LevelSelectBoardController.UnlockCurrentLevelForKeys", arg => CardButton(LevelSelectBoardController.Instance.currentLevelIndexOnList.ToString(), "UnlockGroup/unlockForKeys") },
         { "LevelSelectBoardController.ButtonUnlockForVideo", arg => CardButton(LevelSelectBoardController.Instance.currentLevelIndexOnList.ToString(), "unlockedLevelTemporaryButton") },
         { "LevelSelectBoardController.UnlockLevelIndexForDiamondsTemporary", arg => CardButton(arg, "unlockedLevelTemporaryButtonForDiamonds") },
     };
@@ -385,7 +407,7 @@ public static class Scene
     static bool CardButton(string index, string button)
     {
         GameObject card = GameObject.Find("LevelCard" + index);
-        return card != null && card.transform.Find(button).gameObject.activeInHierarchy;
+        return card != null && card.transform.Find("lockedLevelOpen/" + button).gameObject.activeInHierarchy;
     }
 
     /// <summary>Whether a button on the screen calls the handler (Type.Method) with the argument.</summary>
@@ -396,7 +418,10 @@ public static class Scene
             return board != BoardManager.Board.waitingForIAP;
         string[] onBoard;
         Func<string, bool> shown;
+        // A board's buttons sit in its controls, which the game takes away while a reward plays; the
+        // lucky box's OK comes up over them after the roll.
         return buttons.TryGetValue(board, out onBoard) && (onBoard.Contains(handler) || onBoard.Contains(handler + " " + arg))
+            && (BoardManager.Instance.boards[(int)board].controls.activeSelf || handler == "LuckyBoxManager.OkButtonPressed")
             && (!shownButtons.TryGetValue(handler, out shown) || shown(arg));
     }
 

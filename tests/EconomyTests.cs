@@ -284,7 +284,7 @@ public class EconomyTests : GameTest
         Do("tap EnergyManager ShowVideoToRefillEnergy\nwait 1");
         Assert.Equal("10/15", Lives);
         Assert.Equal(BoardManager.Board.level, Board);
-        Do("tap LevelCard0 OnButtonStartPressed\nwait 1");
+        Do("tap LevelSelectBoardController ScrollToLevel 1\nwait 1\ntap LevelCard1 OnButtonStartPressed\nwait 1");
         Assert.Equal(BoardManager.Board.gameplay, Board);
         Do("tap GameManager BackButton\ntap GameManager BackToMenu\nwait 1\ntap CurrencyShopController Show energy\nwait 1");
         Assert.False(energy.buyXEnergyForVideoButtonObject.activeSelf);
@@ -425,7 +425,7 @@ public class EconomyTests : GameTest
         Assert.Equal(BoardManager.Board.gameOver, Board);
         WinTheFirstLevel();
         Assert.Equal(BoardManager.Board.goldenKeyPopup, Board);
-        Do("tap LevelKeysManager ButtonCloseGoldenKeyPopup\nwait 0.2");
+        Do("tap LevelKeysManager ButtonCloseGoldenKeyPopup\ntap LevelKeysManager ButtonCloseGoldenKeyPopup\nwait 0.2");
         Assert.Equal(1, LevelKeysManager.Instance.GoldKeys);
         Assert.Equal("1/100", LevelKeysManager.Instance.goldKeysTxt[0].text);
         var flying = UnityEngine.Object.FindObjectsOfType<SpriteParticleAnim>();

@@ -74,10 +74,10 @@ public class GameplayTests : GameTest
     {
         Transform card = Card(5);
         Do("tap LevelSelectBoardController ScrollToLevel 5");
-        Assert.False(Active(card, "unlockedLevelTemporaryButton"));
+        Assert.False(Active(card, "lockedLevelOpen/unlockedLevelTemporaryButton"));
         StandInSettings.Set("remote_GAME_SHOW_TEMPORARY_UNLOCK_LEVEL_BY_VIDEO", "true");
         Do("tap LevelSelectBoardController ScrollToLevel 4\ntap LevelSelectBoardController ScrollToLevel 5\nwait 1");
-        Assert.True(Active(card, "unlockedLevelTemporaryButton"));
+        Assert.True(Active(card, "lockedLevelOpen/unlockedLevelTemporaryButton"));
 
         Do("tap LevelSelectBoardController ButtonUnlockForVideo\nwait 1");
         Assert.Equal(1, GameManager.Instance.currentLevelID);
@@ -89,7 +89,7 @@ public class GameplayTests : GameTest
         StandInSettings.Set("remote_GAME_SHOW_ADD_DIAMONDS_BY_VIDEO", "true");
         BuildTypeManager.Instance.buildTypePlatform = BuildTypeManager.BuildTypePlatform.chineseAndroid;
         Do("tap LevelSelectBoardController ScrollToLevel 4\ntap LevelSelectBoardController ScrollToLevel 5");
-        Assert.True(Active(card, "unlockedLevelTemporaryButtonForDiamonds"));
+        Assert.True(Active(card, "lockedLevelOpen/unlockedLevelTemporaryButtonForDiamonds"));
         Do("tap LevelSelectBoardController UnlockLevelIndexForDiamondsTemporary 5");
         Assert.Equal(BoardManager.Board.currencyShop, Board);
         Do("tap DiamondsManager ButtonBuyForVideo\ntap GameManager BackButton\ntap LevelSelectBoardController UnlockLevelIndexForDiamondsTemporary 5");
@@ -223,9 +223,10 @@ public class GameplayTests : GameTest
         Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
         Assert.Equal(3, ReviveManager.Instance.Hearts);
         Assert.Equal("33%", ContinueFromCheckpointController.Instance.checkpointProgressTxt.text);
+        // Without coins the board offers a video instead of its OK button.
         Do("tap ContinueFromCheckpointController OkButtonCoins");
-        Assert.Equal(BoardManager.Board.currencyShop, Board);
-        Do("tap GameManager BackButton\ntap ContinueFromCheckpointController ShowVideoForCoinsButton\nwait 1");
+        Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
+        Do("tap ContinueFromCheckpointController ShowVideoForCoinsButton\nwait 1");
         Assert.True(GameManager.Instance.playing);
         Assert.Equal(20, Ball);
         Assert.Equal(1, CoinsManager.Instance.Coins);

@@ -108,4 +108,26 @@ public class UiTests : GameTest
         Assert.DoesNotContain(diamonds, d => d.gameObject.activeSelf);
         NoErrors();
     }
+
+    [Fact]
+    public void TheHostPassesOnlyTapsOfButtonsThatTheGameShows()
+    {
+        var output = new System.IO.StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            Do("tap GameManager ShowKeysShop\n" + string.Concat(Enumerable.Repeat("tap LevelKeysManager ButtonBuyForVideo\n", 5))
+                + "tap GameManager BackButton\ntap LevelSelectBoardController ScrollToLevel 4\nwait 1\ntap LevelSelectBoardController UnlockCurrentLevelForKeys\nwait 1");
+            Assert.True(GameDataManager.Instance.IsLevelUnlocked(0));
+            Do("tap LevelSelectBoardController UnlockCurrentLevelForKeys\ntap DiamondsManager AddProPack");
+        }
+        finally { Console.SetOut(stdout); }
+        Assert.Contains("no button calls LevelSelectBoardController.UnlockCurrentLevelForKeys", output.ToString());
+        Assert.Contains("no button calls DiamondsManager.AddProPack", output.ToString());
+        Assert.Equal(5, LevelKeysManager.Instance.Keys);
+        Assert.Equal(0, DiamondsManager.Instance.Diamonds);
+        Assert.Equal(BoardManager.Board.level, BoardManager.Instance.currentBoard);
+        NoErrors();
+    }
 }

@@ -394,7 +394,7 @@ public static class Scene
         { "DailyBonusController.Button_UnlockHotLevelForDiamonds", arg => DailyBonusController.Instance.temporaryUnlockForDiamondsButtonObj.activeInHierarchy },
         { "DailyBonusController.Button_UnlockHotLevelForKeys", arg => DailyBonusController.Instance.unlockAfterGetting100GoldenKeys.activeInHierarchy },
         { "DailyBonusController.Button_UnlockHotLevelIAP", arg => DailyBonusController.Instance.buttonIAP.activeInHierarchy },
-        { "ContinueFromCheckpointController.OkButtonCoins", arg => ContinueFromCheckpointController.Instance.okButtonCoinsObj.activeSelf },
+        { "ContinueFromCheckpointController.OkButtonCoins", arg => ContinueFromCheckpointController.Instance.okButtonCoinsObj.activeSelf || ContinueFromCheckpointController.Instance.coinsIAPButton.activeSelf },
         { "ContinueFromCheckpointController.ShowVideoForCoinsButton", arg => ContinueFromCheckpointController.Instance.videoAdButtonCoinsObj.activeSelf },
         { "ContinueFromCheckpointController.OkButtonHearts", arg => ContinueFromCheckpointController.Instance.okButtonHeartsObj.activeSelf },
         { "ContinueFromCheckpointController.OkButtonHeartsIAP", arg => ContinueFromCheckpointController.Instance.heartIAPButton.activeSelf },

@@ -223,10 +223,9 @@ public class GameplayTests : GameTest
         Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
         Assert.Equal(3, ReviveManager.Instance.Hearts);
         Assert.Equal("33%", ContinueFromCheckpointController.Instance.checkpointProgressTxt.text);
-        // Without coins the board offers a video instead of its OK button.
         Do("tap ContinueFromCheckpointController OkButtonCoins");
-        Assert.Equal(BoardManager.Board.continueFromCheckpoint, Board);
-        Do("tap ContinueFromCheckpointController ShowVideoForCoinsButton\nwait 1");
+        Assert.Equal(BoardManager.Board.currencyShop, Board);
+        Do("tap GameManager BackButton\ntap ContinueFromCheckpointController ShowVideoForCoinsButton\nwait 1");
         Assert.True(GameManager.Instance.playing);
         Assert.Equal(20, Ball);
         Assert.Equal(1, CoinsManager.Instance.Coins);

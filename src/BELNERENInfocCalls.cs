@@ -72,7 +72,7 @@ public static class BELNERENInfocCalls {
         display_interface = 1,
         unlock_temporary_click = 2,
         unlock_by_keys_on_main_page = 3,
-        unlock_by_keys_on_event_popup = 3
+        unlock_by_keys_on_event_popup = 4
     }
 
     public enum LevelUnlockScene {
@@ -382,7 +382,7 @@ public static class BELNERENInfocCalls {
         // taken and stored.
         long CA_TIME = GameDataManager.PlayerPrefsGetInt("InfocFirstInstallTime", 0, true, true);
         if (CA_TIME == 0) {
-            CA_TIME = DateTime.Now.Ticks;
+            CA_TIME = getUnixTimestamp();
             GameDataManager.PlayerPrefsSetInt("InfocFirstInstallTime", (int)CA_TIME, true);
         }
 

@@ -85,6 +85,12 @@ public class CoinsManager : MonoBehaviour
         GameDataManager.DeletePrefsAfterLogOut += AllPlayerPrefsChanged;
     }
 
+    void OnDestroy()
+    {
+        PM.CloudSave.LoadCompleteHandler -= AllPlayerPrefsChanged;
+        GameDataManager.DeletePrefsAfterLogOut -= AllPlayerPrefsChanged;
+    }
+
     void Start()
     {
         // Self-assignment pushes the loaded balance into the labels.

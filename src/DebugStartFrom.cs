@@ -29,7 +29,7 @@ public class DebugStartFrom : MonoBehaviour
                 times[i] = ((float)i) * GameTimer.Instance.currentStepInterval + GameTimer.Instance.currentStepInterval * 0.5f;
             }
         }
-        int index = 0;
+        int index = -1;
         bool run = true;
         float tmpTime = 0;
         float startTime = Time.time;
@@ -37,7 +37,7 @@ public class DebugStartFrom : MonoBehaviour
         {
             do
             {
-                // Index starts at 0 and is incremented first, so step 0 is never auto-played.
+                // Index starts at -1 and is incremented first, so step 0 is checked too.
                 index++;
                 if (index >= times.Length)
                 {

@@ -108,6 +108,7 @@ public class DiamondsManager : MonoBehaviour {
 		// Labels change after 0.9 s of real time, presumably after flying icons land; a run of
 		// quick changes leaves several coroutines queued in order.
 		yield return new WaitForSecondsRealtime (0.9f);
+		diamondsTxts.RemoveAll(t => t == null);
 		for (int i = 0; i < diamondsTxts.Count; i++) {
 			diamondsTxts [i].text = txt;
 		}
@@ -135,6 +136,12 @@ public class DiamondsManager : MonoBehaviour {
         mediumAmountText.text = "+" + Utils.CommaSeperated(diamondsShopValues.mediumAmount);
         bigAmountText.text = "+" + Utils.CommaSeperated(diamondsShopValues.bigAmount);
 	}
+
+    void OnDestroy()
+    {
+        PM.CloudSave.LoadCompleteHandler -= AllPlayerPrefsChanged;
+        GameDataManager.DeletePrefsAfterLogOut -= AllPlayerPrefsChanged;
+    }
 
     void AllPlayerPrefsChanged()
     {

@@ -98,6 +98,7 @@ public class EnergyManager : MonoBehaviour
         if (bypassEnergyManager)
         {
             currentState = State.infinite;
+            enabled = false;
             return;
         }
 
@@ -454,15 +455,13 @@ public class EnergyManager : MonoBehaviour
             {
                 UpdateTxt(sec);
 
+                // The next deadline counts from now, not from the missed deadline, so a late tick
+                // shifts the schedule forward. It is set before the life so that both are saved.
+                timeOfNextEnergyIncrease = GetNowSeconds() + ParametersFromConfig.GAME_ENERGY_INCREASE_INTERVAL_IN_SEC;
+
                 IncreaseEnergy();
 
                 EventManager.LogResourcessEvent(GACurrencyDef.energy, GAResourceFlowType.Source, EventManager.ResourceItemType.Recorvery, EventManager.ResourceItemID.Wait_Time, 1);
-
-
-
-                // The next deadline counts from now, not from the missed deadline, so a late tick
-                // shifts the schedule forward.
-                timeOfNextEnergyIncrease = GetNowSeconds() + ParametersFromConfig.GAME_ENERGY_INCREASE_INTERVAL_IN_SEC;
             }
             else
             {
@@ -481,6 +480,8 @@ public class EnergyManager : MonoBehaviour
     private void OnApplicationPause(bool pause)
 	{
 		if (debug) Debug.LogError("OnApplicationPause " +  pause + ", currentState = " + currentState);
+
+		if (bypassEnergyManager) return;
 
 		// Unity can call this before Awake has finished, so initialization is guarded here too.
 		if (!initialized)

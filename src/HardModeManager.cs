@@ -73,6 +73,14 @@ public class HardModeManager : MonoBehaviour
             gt.OnStep -= HandleOnStep;        
     }
 
+    void OnDestroy()
+    {
+        // Destroyed before the level load finished: OnDisable returned early, so unsubscribe here.
+        LevelManager lm = LevelManager.Instance;
+        if (lm != null)
+            lm.OnLevelLoadIsDone -= Initialize;
+    }
+
     /// <summary>
     /// Runs once the level has loaded, because it looks up scene objects by name.
     /// </summary>

@@ -112,6 +112,12 @@ public class LevelKeysManager : MonoBehaviour
         videoAdButton.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        PM.CloudSave.LoadCompleteHandler -= AllPlayerPrefsChanged;
+        GameDataManager.DeletePrefsAfterLogOut -= AllPlayerPrefsChanged;
+    }
+
     /// <summary>
     /// Reloads both balances after a cloud save load or a logout wipe, so the cached values don't
     /// keep the old player's numbers.

@@ -209,9 +209,8 @@ public class LuckyBoxManager : MonoBehaviour
 				buyForDiamondsCountdownTimer.timerGameobject.SetActive(true);
 				if (BuildTypeManager.Instance.buildTypePlatform == BuildTypeManager.BuildTypePlatform.chineseAndroid)
 				{
-					// Always 12 hours, which is 43200 seconds, from the moment the limit is
-					// reached.
-					buyForDiamondsCountdownTimer.StartCountdown((int)((GameTimer.Instance.GetServerDateTimeLocal().AddHours(12) - GameTimer.Instance.GetServerDateTimeLocal()).TotalSeconds), BoardManager.Board.luckyBox);
+					// 12 hours, which is 43200 seconds, from the moment the limit was reached.
+					buyForDiamondsCountdownTimer.StartCountdown((int)((DateTime.Parse(GameDataManager.PlayerPrefsGetString("luckyBoxForDiamondsLimitTime", GameTimer.Instance.GetServerDateTimeLocal().ToString())).AddHours(12) - GameTimer.Instance.GetServerDateTimeLocal()).TotalSeconds), BoardManager.Board.luckyBox);
 				}
 				else
 				{
@@ -274,6 +273,8 @@ public class LuckyBoxManager : MonoBehaviour
 		else
 		{
 			luckyBoxForDiamondsCounter++;
+			if (luckyBoxForDiamondsCounter == availableBuyForDiamondsPerDay)
+				GameDataManager.PlayerPrefsSetString("luckyBoxForDiamondsLimitTime", GameTimer.Instance.GetServerDateTimeLocal().ToString());
 			diamondsButtonDescription.text = (availableBuyForDiamondsPerDay - luckyBoxForDiamondsCounter) + string.Empty;
 		}
 

@@ -139,6 +139,12 @@ public class ReviveManager : MonoBehaviour
         GameDataManager.DeletePrefsAfterLogOut += AllPlayerPrefsChanged;
     }
 
+    void OnDestroy()
+    {
+        PM.CloudSave.LoadCompleteHandler -= AllPlayerPrefsChanged;
+        GameDataManager.DeletePrefsAfterLogOut -= AllPlayerPrefsChanged;
+    }
+
     void OnApplicationPause(bool pause)
     {       
         if (PluginsBinding.Instance.galmelorDebug) Debug.Log("------ OAP " + pause);

@@ -132,8 +132,8 @@ public class TimeClock : MonoBehaviour {
         cloclRotationEulerAngles.z = 0;
         clockFace.localRotation = Quaternion.Euler(cloclRotationEulerAngles);
 
+        running = false;
         if(!canceled && OnCountdownOver!=null) {
-            running = false;
             OnCountdownOver();
         }
     }
@@ -180,6 +180,7 @@ public class TimeClock : MonoBehaviour {
         cloclRotationEulerAngles.z = 0;
         clockFace.localRotation = Quaternion.Euler(cloclRotationEulerAngles);
 
+        running = false;
         if(!canceled && OnCountdownOver!=null) {
             OnCountdownOver();
         }

@@ -203,6 +203,16 @@ public class EconomyTests : GameTest
         Restart();
         Assert.Equal("13/15", Lives);
 
+        // A life that comes back while the game runs is saved with the next one's time: the app
+        // killed then gives no other at its restart.
+        GameDataManager.SetInt(GameDataManager.PrefsType.nextEnergyIncreaseTime, Now + 2);
+        Restart();
+        Thread.Sleep(2100);
+        Do("wait 1.1");
+        Restart();
+        Assert.Equal("14/15", Lives);
+        GameDataManager.SetInt(GameDataManager.PrefsType.currentEnergy, 13);
+
         // Closed until a second after the next life was due: one life.
         GameDataManager.SetInt(GameDataManager.PrefsType.nextEnergyIncreaseTime, Now - 1);
         Restart();

@@ -102,6 +102,13 @@ public class StoreTests : GameTest
         Assert.Equal("9", LuckyBoxManager.Instance.diamondsButtonDescription.text);
         Assert.NotEqual("", LuckyBoxManager.Instance.rewardAmountTxt.text);
         Assert.True(Reported("dancingball_games_luckybox", "action=1"));
+
+        // The tenth open of the day starts a 12-hour wait that counts from then, not from each show.
+        GameDataManager.PlayerPrefsSetInt("luckyBoxForDiamondsCounter", 9);
+        DiamondsManager.Instance.Diamonds = 500;
+        Do("tap LuckyBoxManager OkButtonPressed\ntap LuckyBoxManager ButtonForDiamonds\nwait 9\ntap LuckyBoxManager OkButtonPressed\nwait 30\ntap GameManager BackButton\ntap GameManager ShowLuckyBox");
+        Assert.False(LuckyBoxManager.Instance.diamondsButtonObject.activeSelf);
+        Assert.StartsWith("11:59:", LuckyBoxManager.Instance.buyForDiamondsCountdownTimer.timerTxt.text);
         NoErrors();
     }
 
@@ -215,12 +222,16 @@ public class StoreTests : GameTest
     [Fact]
     public void AppStartAndPauseReportsReachTheAnalyticsSdk()
     {
+        Func<long> installTime = () => long.Parse(Cheetah.CMPSDKBindings.Reports.Last(r => r.Key == "dancingball_games_public").Value.Split("installtime=")[1].Split('&')[0]);
         Assert.True(Reported("dancingball_games_gameshow", "survival_time=0&type1=1&firstplay=1"));
         Assert.True(Reported("dancingball_games_active", "uptime="));
+        long installed = installTime();
+        Assert.InRange(installed, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         Do("pause");
         Assert.True(Reported("dancingball_games_gameshow", "type1=2&firstplay=1"));
         Restart();
         Assert.True(Reported("dancingball_games_gameshow", "type1=1&firstplay=0"));
+        Assert.Equal(installed, installTime());
         NoErrors();
     }
 

@@ -11,6 +11,7 @@ public class ConvertAssetsOnScene : MonoBehaviour
 
     public System.Collections.Generic.List<ColorUvPair> colorUvPairs;
 
+    [System.Serializable]
     public struct ColorUvPair
     {
         public Color color;
@@ -42,7 +43,7 @@ public class ConvertAssetsOnScene : MonoBehaviour
                 continue;
             }
 
-            Vector2[] uvs = mesh.uv;
+            Vector2[] uvs = mesh.uv.Length > 0 ? mesh.uv : new Vector2[mesh.vertexCount];
             for (int i = 0; i < materialCount; ++i)
             {
                 Material mat = meshRenderer.materials[i];
@@ -63,10 +64,11 @@ public class ConvertAssetsOnScene : MonoBehaviour
                 }
             }
 
-            // Reduces the mesh to one submesh; setting subMeshCount to 1 keeps only the first
-            // submesh's triangles.
+            // Reduces the mesh to one submesh that holds the triangles of all of them.
+            int[] allTriangles = mesh.triangles;
             meshRenderer.sharedMaterials = new Material[1] { sharedMaterial };
             mesh.subMeshCount = 1;
+            mesh.triangles = allTriangles;
             mesh.uv = uvs;
         }
     }

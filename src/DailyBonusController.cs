@@ -131,13 +131,14 @@ public class DailyBonusController : MonoBehaviour
 
 		UpdateBoard();
 		
+		// Saved before the delay, so HideCor can return the preview to the level that was
+		// showing even when the board closes within it.
+		indexOnListToRestore = LevelSelectBoardController.Instance.currentLevelIndexOnList;
+
 		yield return new WaitForSeconds(showAndHideDelay);
 
 		levelStaticImage.enabled = false;
 		
-		// Saved right before switching, so HideCor can return the preview to the level that was
-		// showing.
-		indexOnListToRestore = LevelSelectBoardController.Instance.currentLevelIndexOnList;
 		LevelSelectBoardController.Instance.HardShowLevel(LevelManager.Instance.GetLevelIndexWithLevelID((int)hotLevelID));
 	}
 	

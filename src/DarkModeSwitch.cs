@@ -57,6 +57,9 @@ public class DarkModeSwitch : MonoBehaviour
                 break;
         }
 
+        if (OnSwitch != null)
+            OnSwitch(state);
+
         // Initialize may not have been called; the background gradient updates anyway.
         if (parentMenuLevelObject)
             parentMenuLevelObject.UpdateLevelObject();

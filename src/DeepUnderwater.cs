@@ -14,6 +14,10 @@ public class DeepUnderwater : MonoBehaviour
         // Needs the underwater shader assigned before Awake.
         material = new Material(underwater);        
     }
+    void OnDestroy()
+    {
+        DestroyImmediate(material);
+    }
     private void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         Graphics.Blit(source, destination, material);

@@ -82,8 +82,7 @@ public class DiamondAnim : MonoBehaviour
                 if (factor >= 1)
                 {
                     factor = 0;
-                    // Snaps to the resting size during flight, but scaleDown shrinks from s1
-                    // (1.5x), so the size jumps up for one frame.
+                    // Snaps to the resting size during flight; scaleDown shrinks from it.
                     trans.localScale = s2;
                     animPhaze = Phaze.move;
                 }
@@ -101,7 +100,7 @@ public class DiamondAnim : MonoBehaviour
                 break;
             case Phaze.scaleDown:
                 factor += Time.unscaledDeltaTime * currentSpeed;
-                trans.localScale = Vector3.Lerp(s1, s0, factor);
+                trans.localScale = Vector3.Lerp(s2, s0, factor);
                 trans.rotation = Quaternion.Lerp(myRandomRot, identityRot, factor);
                 if (factor >= 1)
                 {

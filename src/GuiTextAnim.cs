@@ -60,6 +60,8 @@ public class GuiTextAnim : MonoBehaviour, IShowable
     /// </summary>
     public void SetColor(Color newShowColor)
     {
+        if (!awaked)
+            Awake();
         showColor = newShowColor;
         hideColor = showColor;
         hideColor.a = 0;

@@ -44,9 +44,10 @@ public class LotteryMachine : MonoBehaviour
   public void PlayOpenBallAnim()
   {
     ballAnim.Stop("ball_shake");
-    // Samples ball_shake at frame 0 with full weight so the ball returns to its rest pose. Then
-    // the state is disabled so it does not blend into open_ball.
+    // Stop disabled the state, so it is enabled again and sampled at frame 0 with full weight so
+    // the ball returns to its rest pose. Then it is disabled so it does not blend into open_ball.
     AnimationState sh = ballAnim["ball_shake"];
+    sh.enabled = true;
     sh.time = 0;
     sh.weight = 1;
     ballAnim.Sample();

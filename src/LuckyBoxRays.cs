@@ -15,6 +15,7 @@ public class LuckyBoxRays : MonoBehaviour
 	/// The Color property may run before Awake, so initialisation is guarded to run once.
 	/// </summary>
 	private bool initialized;
+	private bool hiding;
 	public Color Color{
 		get
 		{
@@ -63,10 +64,12 @@ public class LuckyBoxRays : MonoBehaviour
 
 	public void Show()
 	{
-		// Repeated Show calls do not restart the grow. The object is activated first because a
-		// coroutine cannot start on an inactive object.
-		if (gameObject.activeSelf) return;
+		// Repeated Show calls do not restart the grow, but a Show during the hide does. The object
+		// is initialised, then activated, because a coroutine cannot start on an inactive object.
+		Initialize();
+		if (gameObject.activeSelf && !hiding) return;
 
+		hiding = false;
 		gameObject.SetActive(true);
 		StopCoroutine("HideCor");
 		StopCoroutine("ShowCor");
@@ -92,6 +95,7 @@ public class LuckyBoxRays : MonoBehaviour
 	{
 		if (!gameObject.activeSelf) return;
 
+		hiding = true;
 		StopCoroutine("HideCor");
 		StopCoroutine("ShowCor");
 		StartCoroutine("HideCor");

@@ -51,8 +51,8 @@ public class PathCheckpointMarker : MonoBehaviour
 
     public void ChangeColor(Color spriteColor, Color spriteBgColor)
     {
-        currentSpriteColor = Color.white;
-        currentSpriteBgColor = new Color(0, 0, 0, 0.5f);
+        currentSpriteColor = spriteColor;
+        currentSpriteBgColor = spriteBgColor;
         spriteRend.color = currentSpriteColor;
         spriteBGRend.color = currentSpriteBgColor;
     }
@@ -85,7 +85,7 @@ public class PathCheckpointMarker : MonoBehaviour
 
     IEnumerator ShowCor()
     {
-        yield return 0.5f;
+        yield return new WaitForSeconds(0.5f);
         float factor = 0; float speed = 3;
         // factor rises by 3 per second, so the curve plays over about 1/3 s. The final scale is
         // snapped to one afterwards.

@@ -124,7 +124,7 @@ public class SpriteParticleAnim : MonoBehaviour
 		case Phaze.scaleDown:
 			{
 				factor += Time.unscaledDeltaTime * currentSpeed;
-				trans.localScale = Vector3.Lerp (s1, s0, factor);
+				trans.localScale = Vector3.Lerp (s2, s0, factor);
 				trans.rotation = Quaternion.Lerp (myRandomRot, identityRot, factor);
 				if (factor >= 1f) {
 					Hide ();

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -41,6 +42,31 @@ public class EffectsTests : EngineTest
         Assert.Equal(0f, text.color.a);
         Assert.False(text.enabled);
         Assert.False(anim.enabled);
+
+        // A colour set before the object ever woke is kept, hidden.
+        var asleep = Make<Text>();
+        asleep.gameObject.SetActive(false);
+        asleep.gameObject.AddComponent<GuiTextAnim>().SetColor(new Color(1, 0, 0));
+        Assert.Equal(new Color(1, 0, 0, 0), asleep.color);
+    }
+
+    [Fact]
+    public void LuckyBoxRaysGrowOnTheirFirstShowAndOnAShowDuringTheirHide()
+    {
+        var go = new GameObject("rays");
+        go.SetActive(false);
+        var rays = go.AddComponent<LuckyBoxRays>();
+        foreach (string field in new[] { "rayParentA", "rayParentB" })
+            typeof(LuckyBoxRays).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(rays, Make<Image>(field, go).transform);
+        for (int i = 0; i < 2; i++)
+        {
+            rays.Show();
+            Engine.Run(2f);
+            Assert.True(go.activeSelf);
+            Assert.Equal(Vector3.one * 3, go.transform.localScale);
+            rays.Hide();
+            Engine.Run(0.1f);
+        }
     }
 
     [Fact]

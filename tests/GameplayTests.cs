@@ -311,7 +311,7 @@ public class GameplayTests : GameTest
         Assert.True(player.checkpointMarkers.All(m => m.gameObject.activeSelf));
         LevelColorInfo colors = LevelManager.Instance.levelsInfoList[1].levelColorInfo;
         Assert.Equal(new[] { colors.guiColorPathMarkerText, colors.guiHiscoreColor }, new[] { player.hiscoreMarker.texts[0].color, player.hiscoreMarker.hiscoreRends[0].material.color });
-        Assert.Equal(new[] { Color.white, new Color(0, 0, 0, 0.5f) }, new[] { player.checkpointMarkers[1].spriteRend.color, player.checkpointMarkers[1].spriteBGRend.color });
+        Assert.Equal(new[] { colors.guiColor, colors.guiColorPathMarkerBg }, new[] { player.checkpointMarkers[1].spriteRend.color, player.checkpointMarkers[1].spriteBGRend.color });
         To(6);
         Do("wait 0.6");
         Assert.Equal(new Color(0.8f, 0.6f, 0.9f), RenderSettings.fogColor);

@@ -86,7 +86,7 @@ public class EconomyTests : GameTest
         Assert.Equal("0/15", Lives);
     }
 
-    // Job 3: saved progress and launch types
+    // Saved progress and launch types
 
     static string Saved()
     {
@@ -187,7 +187,7 @@ public class EconomyTests : GameTest
         NoErrors();
     }
 
-    // Job 10: lives
+    // Lives
 
     [Fact]
     public void AFailedGameCostsALifeThatComesBackEachIntervalWhileTheAppIsClosed()
@@ -324,7 +324,7 @@ public class EconomyTests : GameTest
         NoErrors();
     }
 
-    // Job 11: currencies
+    // Currencies
 
     [Fact]
     public void PacksArePaidOnlyWhenTheStorePaysAndTheShopGoesBackWhereItCameFrom()
@@ -457,7 +457,7 @@ public class EconomyTests : GameTest
         NoErrors();
     }
 
-    // Job 12: the new day, the special offer, the reminder
+    // The new day, the special offer, the reminder
 
     [Fact]
     public void ANewDayGivesFreeHeartsOnceAndTakesBackTheUnusedOnes()

@@ -95,12 +95,12 @@ public class ContinueFromCheckpointController : MonoBehaviour
 
 	public void UpdateBoard()
 	{
-		int progressOfBrick = GameplayProgressController.Instance.GetProgressOfBrick(LevelManager.Instance.currentLevelInfo.checkpoint1BrickID);
-		int progressOfBrick2 = GameplayProgressController.Instance.GetProgressOfBrick(LevelManager.Instance.currentLevelInfo.checkpoint2BrickID);
+		int checkpoint1Progress = GameplayProgressController.Instance.GetProgressOfBrick(LevelManager.Instance.currentLevelInfo.checkpoint1BrickID);
+		int checkpoint2Progress = GameplayProgressController.Instance.GetProgressOfBrick(LevelManager.Instance.currentLevelInfo.checkpoint2BrickID);
 		// Coins board is chosen when checkpoints are allowed and either a checkpoint is forced or
 		// progress lies within 15 points after either checkpoint brick; e.g. checkpoint at 40
 		// covers progress 40 to 54. Otherwise the hearts board with its countdown is shown.
-		if (!this.DisableCheckpointsInCurrentLevel() && (this.forceCheckpoint || ((int)GameplayProgressController.Instance.currentProgress >= progressOfBrick && (int)GameplayProgressController.Instance.currentProgress < progressOfBrick + 15) || ((int)GameplayProgressController.Instance.currentProgress >= progressOfBrick2 && (int)GameplayProgressController.Instance.currentProgress < progressOfBrick2 + 15)))
+		if (!this.DisableCheckpointsInCurrentLevel() && (this.forceCheckpoint || ((int)GameplayProgressController.Instance.currentProgress >= checkpoint1Progress && (int)GameplayProgressController.Instance.currentProgress < checkpoint1Progress + 15) || ((int)GameplayProgressController.Instance.currentProgress >= checkpoint2Progress && (int)GameplayProgressController.Instance.currentProgress < checkpoint2Progress + 15)))
 		{
 			this.currentBoard = ContinueFromCheckpointController.Board.coinsSystem;
 			this.heartsSystemObjectsAnim.Hide(null);
@@ -118,34 +118,34 @@ public class ContinueFromCheckpointController : MonoBehaviour
 		}
 		// On level ID 2 the price is waived: the buttons always show the free continue and no coin
 		// or heart is spent.
-		bool flag = GameManager.Instance.currentLevelID != 2;
+		bool paidContinue = GameManager.Instance.currentLevelID != 2;
 		switch (this.currentBoard)
 		{
 		case ContinueFromCheckpointController.Board.coinsSystem:
 		{
-			this.currentProgressFill.fillAmount = (float)((int)GameplayProgressController.Instance.currentProgress) * 0.01f;
-			int num;
+			this.currentProgressFill.fillAmount = (int)GameplayProgressController.Instance.currentProgress * 0.01f;
+			int checkpointProgress;
 			// Picks the latest checkpoint not past the player: below checkpoint 2 the player
 			// restarts from checkpoint 1, otherwise from checkpoint 2.
-			if ((int)GameplayProgressController.Instance.currentProgress < progressOfBrick2)
+			if ((int)GameplayProgressController.Instance.currentProgress < checkpoint2Progress)
 			{
-				num = progressOfBrick;
+				checkpointProgress = checkpoint1Progress;
 				this.continueFromBrickID = LevelManager.Instance.currentLevelInfo.checkpoint1BrickID;
 			}
 			else
 			{
-				num = progressOfBrick2;
+				checkpointProgress = checkpoint2Progress;
 				this.continueFromBrickID = LevelManager.Instance.currentLevelInfo.checkpoint2BrickID;
 			}
 			Vector3 localPosition = this.revivePointMarker.localPosition;
 			// Maps a 0..100 percentage onto a 570-unit bar centred on zero; e.g. 50% gives -285 +
 			// 0.5 * 570 = 0.
-			localPosition.x = -285f + (float)num * 0.01f * 570f;
+			localPosition.x = -285f + checkpointProgress * 0.01f * 570f;
 			this.revivePointMarker.localPosition = localPosition;
-			this.checkpointProgressFill.fillAmount = (float)num * 0.01f;
-			this.checkpointProgressFillHeartsSystem.fillAmount = (float)num * 0.01f;
-			this.checkpointProgressTxt.text = num + "%";
-			if (flag && CoinsManager.Instance.Coins <= 0)
+			this.checkpointProgressFill.fillAmount = checkpointProgress * 0.01f;
+			this.checkpointProgressFillHeartsSystem.fillAmount = checkpointProgress * 0.01f;
+			this.checkpointProgressTxt.text = checkpointProgress + "%";
+			if (paidContinue && CoinsManager.Instance.Coins <= 0)
 			{
 				this.okButtonCoinsObj.SetActive(false);
 				this.videoAdButtonCoinsObj.SetActive(true);
@@ -166,10 +166,10 @@ public class ContinueFromCheckpointController : MonoBehaviour
 			break;
 		}
 		case ContinueFromCheckpointController.Board.heartsSystem:
-			this.progressForHeartsTxt.text = string.Empty + (float)((int)GameplayProgressController.Instance.currentProgress) + "%";
+			this.progressForHeartsTxt.text = string.Empty + (int)GameplayProgressController.Instance.currentProgress + "%";
 			this.okButtonCoinsObj.SetActive(false);
 			this.videoAdButtonCoinsObj.SetActive(false);
-			if (flag && ReviveManager.Instance.Hearts <= 0)
+			if (paidContinue && ReviveManager.Instance.Hearts <= 0)
 			{
 				this.okButtonHeartsObj.SetActive(false);
 				this.heartIAPButton.SetActive(true);
@@ -231,14 +231,14 @@ public class ContinueFromCheckpointController : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = GameManager.Instance.currentLevelID != 2;
+		bool paidContinue = GameManager.Instance.currentLevelID != 2;
 		// Free on level ID 2; otherwise a coin is needed, and with none the coin shop opens
 		// instead.
-		if (!flag || CoinsManager.Instance.Coins > 0)
+		if (!paidContinue || CoinsManager.Instance.Coins > 0)
 		{
 			this.forceCheckpoint = false;
 			DailyBonusController.Instance.AddCounter(DailyMissionFrame.DailyMissionType.useCoins, 1);
-			if (flag)
+			if (paidContinue)
 			{
 				CoinsManager.Instance.Coins--;
 				this.ShowSpendCoinAnim();
@@ -255,11 +255,11 @@ public class ContinueFromCheckpointController : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = GameManager.Instance.currentLevelID != 2;
-		if (!flag || ReviveManager.Instance.Hearts > 0)
+		bool paidContinue = GameManager.Instance.currentLevelID != 2;
+		if (!paidContinue || ReviveManager.Instance.Hearts > 0)
 		{
 			this.forceCheckpoint = false;
-			if (flag)
+			if (paidContinue)
 			{
 				ReviveManager.Instance.UseRevive();
 				this.ShowSpendHeartAnim();
@@ -297,7 +297,7 @@ public class ContinueFromCheckpointController : MonoBehaviour
 		BELNERENInfocCalls.IncreaseReviveTimes();
 		GameManager.Instance.continueGameFromBrick = this.continueFromBrickID;
 		BoardManager.Instance.blockBackButton = true;
-		BoardManager.Instance.boards[19].HideControls();
+		BoardManager.Instance.boards[(int)BoardManager.Board.continueFromCheckpoint].HideControls();
 		base.StopCoroutine("HideAnim");
 		// The flag is passed before being cleared, so the crowns argument reflects its value for
 		// this continue only.
@@ -337,19 +337,19 @@ public class ContinueFromCheckpointController : MonoBehaviour
 		float autoplayerDuration = 3f;
 		float startTime = Time.time;
 		float endTime = startTime + autoplayerDuration;
-		Color c = Color.white;
-		Color c2 = c;
-		c2.a = 0f;
+		Color opaque = Color.white;
+		Color transparent = opaque;
+		transparent.a = 0f;
 		this.autoplayerTimer.fillAmount = 1f;
 		this.autoplayerTimer.enabled = true;
 		this.autplayerText.enabled = true;
-		this.autplayerText.color = c;
+		this.autplayerText.color = opaque;
 		do
 		{
 			this.autoplayerTimer.fillAmount = 1f - (Time.time - startTime) / autoplayerDuration;
 			if (this.autoplayerTimer.fillAmount < 0.16666667f)
 			{
-				this.autplayerText.color = Color.Lerp(c2, c, this.autoplayerTimer.fillAmount * 6f);
+				this.autplayerText.color = Color.Lerp(transparent, opaque, this.autoplayerTimer.fillAmount * 6f);
 			}
 			yield return null;
 		}
@@ -383,12 +383,12 @@ public class ContinueFromCheckpointController : MonoBehaviour
 
 	private void ShowSpendCoinAnim()
 	{
-		ParticlesManager.Instance.ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType.coin, this.videoAdButtonCoinsObj.transform.position, ParticlesManager.Instance.spriteAnimTarget_boardsWithoutTopBar[4].position, 1);
+		ParticlesManager.Instance.ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType.coin, this.videoAdButtonCoinsObj.transform.position, ParticlesManager.Instance.spriteAnimTarget_boardsWithoutTopBar[(int)SpriteParticleAnim.SpriteType.coin].position, 1);
 	}
 
 	private void ShowSpendHeartAnim()
 	{
-		ParticlesManager.Instance.ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType.heart, this.timerHeartSystem.transform.position, ParticlesManager.Instance.spriteAnimTarget_boardsWithoutTopBar[2].position, 1);
+		ParticlesManager.Instance.ShowSpriteParticleAnim(SpriteParticleAnim.SpriteType.heart, this.timerHeartSystem.transform.position, ParticlesManager.Instance.spriteAnimTarget_boardsWithoutTopBar[(int)SpriteParticleAnim.SpriteType.heart].position, 1);
 	}
 
 	/// <summary>

@@ -28,7 +28,7 @@ public class DimmerAnim : MonoBehaviour {
     private bool show;
 
     private float realDeltaTime = 0;
-    private float tmpRealTime = 0;
+    private float lastRealTime = 0;
 
     // Use this for initialization
     void Start () {
@@ -52,14 +52,14 @@ public class DimmerAnim : MonoBehaviour {
 
         // Resets the real-time baseline so the first frame's delta excludes the idle time before
         // the call.
-        tmpRealTime = Time.realtimeSinceStartup;
+        lastRealTime = Time.realtimeSinceStartup;
         this.enabled = true;
     }
     
     // Update is called once per frame
     void Update () {
-        realDeltaTime = Time.realtimeSinceStartup - tmpRealTime;
-        tmpRealTime = Time.realtimeSinceStartup;
+        realDeltaTime = Time.realtimeSinceStartup - lastRealTime;
+        lastRealTime = Time.realtimeSinceStartup;
 
         if(show) {
             // Each frame closes deltaTime*4 of the remaining gap, about 6.7% per frame at 60 fps.

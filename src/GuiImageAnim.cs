@@ -11,8 +11,8 @@ public class GuiImageAnim : MonoBehaviour, IShowable
     public bool disableObjectOnHide;
     public float speed = 0.5f;
     public bool show;
-    private float tmpTime;
-    private float deltaTime;
+    private float animStartTime;
+    private float elapsedTime;
     private Image image;
     private Color showColor;
     private Color hideColor;
@@ -58,7 +58,7 @@ public class GuiImageAnim : MonoBehaviour, IShowable
     {
         if (!awaked)
             Awake();
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = true;
         enabled = true;
         image.enabled = true;
@@ -84,7 +84,7 @@ public class GuiImageAnim : MonoBehaviour, IShowable
     {
         if (!awaked)
             Awake();
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = false;
         enabled = true;
         if (onComplete != null)
@@ -106,11 +106,11 @@ public class GuiImageAnim : MonoBehaviour, IShowable
     void Update()
     {
         // Time since the fade started, so the lerp factor grows every frame, as in GuiTextAnim.
-        deltaTime = Time.realtimeSinceStartup - tmpTime;
+        elapsedTime = Time.realtimeSinceStartup - animStartTime;
         Color target = show ? showColor : hideColor;
         if (Mathf.Abs(target.a - image.color.a) > 0.03f)
         {
-            image.color = Color.Lerp(image.color, target, deltaTime * speed);
+            image.color = Color.Lerp(image.color, target, elapsedTime * speed);
             return;
         }
 

@@ -12,8 +12,8 @@ public class GuiRectAnim : MonoBehaviour, IShowable
     public float speed = 0.5f;
     public Vector2 hideOffset = new Vector2(0f, -2000f);
     public bool show;
-    private float tmpTime;
-    private float deltaTime;
+    private float animStartTime;
+    private float elapsedTime;
     private RectTransform rect;
     private Vector2 showPosition;
     private bool awaked;
@@ -49,7 +49,7 @@ public class GuiRectAnim : MonoBehaviour, IShowable
     {
         if (!awaked)
             Awake();
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = true;
         enabled = true;
         if (disableObjectOnHide)
@@ -73,7 +73,7 @@ public class GuiRectAnim : MonoBehaviour, IShowable
     {
         if (!awaked)
             Awake();
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = false;
         enabled = true;
         if (onComplete != null)
@@ -94,11 +94,11 @@ public class GuiRectAnim : MonoBehaviour, IShowable
     void Update()
     {
         // Time since the move started, so it speeds up like ScaleAnim's; it snaps within 1 unit.
-        deltaTime = Time.realtimeSinceStartup - tmpTime;
+        elapsedTime = Time.realtimeSinceStartup - animStartTime;
         Vector2 target = show ? showPosition : HidePosition;
         if (Vector2.Distance(rect.anchoredPosition, target) > 1f)
         {
-            rect.anchoredPosition = Vector2.Lerp(rect.anchoredPosition, target, deltaTime * speed);
+            rect.anchoredPosition = Vector2.Lerp(rect.anchoredPosition, target, elapsedTime * speed);
             return;
         }
 

@@ -10,8 +10,8 @@ public class GuiTextAnim : MonoBehaviour, IShowable
     public float speed = 0.5f;
     public float zakladka = 0.01f;
     public bool show;
-    private float tmpTime;
-    private float deltaTime;
+    private float animStartTime;
+    private float elapsedTime;
     private Text text;
     private Button button;
     private Color showColor;
@@ -81,7 +81,7 @@ public class GuiTextAnim : MonoBehaviour, IShowable
         if (button)
             button.interactable = true;
         // Marks the fade start in real time, so fades ignore timeScale.
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = true;
         enabled = true;
         text.enabled = true;
@@ -111,7 +111,7 @@ public class GuiTextAnim : MonoBehaviour, IShowable
             Awake();
         if (button)
             button.interactable = false;
-        tmpTime = Time.realtimeSinceStartup;
+        animStartTime = Time.realtimeSinceStartup;
         show = false;
         enabled = true;
         if (onComplete != null)
@@ -135,7 +135,7 @@ public class GuiTextAnim : MonoBehaviour, IShowable
     {
         // This is time since the fade started, not since the last frame, so the lerp factor grows
         // every frame. With speed 0.5, the factor reaches 1 after 2 s.
-        deltaTime = Time.realtimeSinceStartup - tmpTime;
+        elapsedTime = Time.realtimeSinceStartup - animStartTime;
         if (debug)
             Debug.LogError("show = " + show + ", image.color.a = " + text.color.a);
 
@@ -143,7 +143,7 @@ public class GuiTextAnim : MonoBehaviour, IShowable
         {
             // Within 0.03 alpha of the target, the colour snaps to it and Update stops.
             if (Mathf.Abs(showColor.a - text.color.a) > 0.03f)
-                text.color = Color.Lerp(text.color, showColor, deltaTime * speed);
+                text.color = Color.Lerp(text.color, showColor, elapsedTime * speed);
             else
             {
                 text.color = showColor;
@@ -155,7 +155,7 @@ public class GuiTextAnim : MonoBehaviour, IShowable
         else
         {
             if (Mathf.Abs(hideColor.a - text.color.a) > 0.03f)
-                text.color = Color.Lerp(text.color, hideColor, deltaTime * speed);
+                text.color = Color.Lerp(text.color, hideColor, elapsedTime * speed);
             else
             {
                 text.color = hideColor;

@@ -7,8 +7,8 @@ using UnityEngine;
 public class ScaleAnim : MonoBehaviour
 {
 
-	private float tmpTime;
-	private float deltaTime;
+	private float animStartTime;
+	private float elapsedTime;
 	public float speed = 0.5f;
 	public bool hideImmediatelyAtAwake = false;
 	public bool disableObjectOnHide = false;
@@ -70,7 +70,7 @@ public class ScaleAnim : MonoBehaviour
 		if (!awaked)
 			Awake();
 
-		tmpTime = Time.realtimeSinceStartup;
+		animStartTime = Time.realtimeSinceStartup;
 
 		show = true;
 		this.enabled = true;
@@ -96,7 +96,7 @@ public class ScaleAnim : MonoBehaviour
 		if (!awaked)
 			Awake();
 
-		tmpTime = Time.realtimeSinceStartup;
+		animStartTime = Time.realtimeSinceStartup;
 		show = false;
 		this.enabled = true;
 	}
@@ -117,19 +117,19 @@ public class ScaleAnim : MonoBehaviour
 		// This is the time since Show or Hide, not the frame time, so the lerp factor grows and
 		// the motion speeds up. With speed 0.5, the factor is 0.5 after one second. Realtime keeps
 		// it running when timeScale is 0.
-		deltaTime = Time.realtimeSinceStartup - tmpTime;
+		elapsedTime = Time.realtimeSinceStartup - animStartTime;
 
 		if (show) {
 			// Only x is compared. Within 0.03 of the target, it snaps and stops.
 			if (Mathf.Abs(showScale.x - this.transform.localScale.x) > 0.03f) {
-				this.transform.localScale = Vector3.Lerp(this.transform.localScale, showScale, deltaTime * speed);
+				this.transform.localScale = Vector3.Lerp(this.transform.localScale, showScale, elapsedTime * speed);
 			} else {
 				this.transform.localScale = showScale;
 				this.enabled = false;
 			}
 		} else {
 			if (Mathf.Abs(hideScale.x - this.transform.localScale.x) > 0.03f) {
-				this.transform.localScale = Vector3.Lerp(this.transform.localScale, hideScale, deltaTime * speed);
+				this.transform.localScale = Vector3.Lerp(this.transform.localScale, hideScale, elapsedTime * speed);
 			} else {
 				this.transform.localScale = hideScale;
 				this.enabled = false;

@@ -380,10 +380,10 @@ public static class BELNERENInfocCalls {
     public static void DancingBallPublic() {
         // Zero means no install time has been recorded yet. Only in that case is the current time
         // taken and stored.
-        long CA_TIME = GameDataManager.PlayerPrefsGetInt("InfocFirstInstallTime", 0, true, true);
-        if (CA_TIME == 0) {
-            CA_TIME = getUnixTimestamp();
-            GameDataManager.PlayerPrefsSetInt("InfocFirstInstallTime", (int)CA_TIME, true);
+        long installTime = GameDataManager.PlayerPrefsGetInt("InfocFirstInstallTime", 0, true, true);
+        if (installTime == 0) {
+            installTime = getUnixTimestamp();
+            GameDataManager.PlayerPrefsSetInt("InfocFirstInstallTime", (int)installTime, true);
         }
 
         Dictionary<string, string> parameters = new Dictionary<string, string>();
@@ -400,7 +400,7 @@ public static class BELNERENInfocCalls {
         parameters.Add("model", SystemInfo.deviceModel);//设备型号
         parameters.Add("user_id", PM.Utils.PMNativeUtils.GetAdvertisingId()); // 用户的唯一标识
         parameters.Add("mnc", PM.Utils.PMNativeUtils.GetMNC());// 网络服务接入编号
-        parameters.Add("installtime", CA_TIME.ToString());//产品的安装时间
+        parameters.Add("installtime", installTime.ToString());//产品的安装时间
         parameters.Add("osver", SystemInfo.operatingSystem);//设备操作系统的版本
         BELNERENProvider.SendEvent(DANCINGBALL_GAMES_PUBLIC, parameters);
     }

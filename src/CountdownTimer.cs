@@ -83,19 +83,19 @@ public class CountdownTimer : MonoBehaviour
 
     private string GetTimeString(int sec)
     {
-        int sec0 = sec;
+        int seconds = sec;
         int min  = sec / 60;
         int hours  = sec / 3600;
 
         min -= hours * 60;
-        // Example: 3725 gives hours 1, min 62-60=2, sec0 5, shown as "01:02:05".
-        sec0 -= min * 60 + hours * 3600;
+        // Example: 3725 gives hours 1, min 62-60=2, seconds 5, shown as "01:02:05".
+        seconds -= min * 60 + hours * 3600;
 
         if (hours > 0)
         {
-            return hours.ToString("00") + ":" + min.ToString("00") + ":" + sec0.ToString("00");
+            return hours.ToString("00") + ":" + min.ToString("00") + ":" + seconds.ToString("00");
         }
 
-        return min.ToString("00") + ":" + sec0.ToString("00");
+        return min.ToString("00") + ":" + seconds.ToString("00");
     }
 }

@@ -54,7 +54,7 @@ public class DailyBonusController : MonoBehaviour
 	Image levelStaticImage;
 	int[] showGoldenKeyPopupTriggers = {1,3,5,8,12};
 	bool forceToShowGoldenKeysPopup;
-	const string _keyName = "csgkpc";
+	const string goldenKeyPopupCountPrefsKey = "csgkpc";
 	
 	// Methods
 	void Start()
@@ -421,8 +421,8 @@ public class DailyBonusController : MonoBehaviour
 		// Returns -3 when nothing is stored. Popup triggers compare count+1 against
 		// showGoldenKeyPopupTriggers, so from -3 three increments reach 0 and the next check sees
 		// 1 and fires. Checks then fire at stored values 2, 4, 7 and 11.
-		get { return GDM.PlayerPrefsGetInt(_keyName, -3, false, true); }
-		set { GDM.PlayerPrefsSetInt(_keyName, value, false); }
+		get { return GDM.PlayerPrefsGetInt(goldenKeyPopupCountPrefsKey, -3, false, true); }
+		set { GDM.PlayerPrefsSetInt(goldenKeyPopupCountPrefsKey, value, false); }
 	}
 
 	public bool CanShowGoldenKeyPopup()

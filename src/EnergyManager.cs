@@ -313,20 +313,20 @@ public class EnergyManager : MonoBehaviour
 	/// </summary>
 	private string GetTimeString(int sec)
 	{
-		int hms = sec;
-		int ms = sec / 60;//ile minut zajmie ten czas
-		int h = sec / 3600;//ile godz zajmie ten czas
+		int seconds = sec;
+		int minutes = sec / 60;//ile minut zajmie ten czas
+		int hours = sec / 3600;//ile godz zajmie ten czas
 
-		ms = ms - (h * 60);//odejmuj od ilosci minut zajmowanych liczbe minut zajmowanych przez godziny (zeby nie bylo > 60
-		hms = hms - (ms * 60) - (h * 3600); // odejmij z sekund liczbe sekund zajmowanych przez minuty i liczbe sekund zajmowanych przez godziny, tak by nie bylo > 60
+		minutes = minutes - (hours * 60);//odejmuj od ilosci minut zajmowanych liczbe minut zajmowanych przez godziny (zeby nie bylo > 60
+		seconds = seconds - (minutes * 60) - (hours * 3600); // odejmij z sekund liczbe sekund zajmowanych przez minuty i liczbe sekund zajmowanych przez godziny, tak by nie bylo > 60
 
-		if (h > 0)
+		if (hours > 0)
 		{
-			return h.ToString("00") + ":" + ms.ToString("00") + ":" + hms.ToString("00");
+			return hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00");
 		}
         else
 		{
-			return ms.ToString("00") + ":"  + hms.ToString("00");
+			return minutes.ToString("00") + ":"  + seconds.ToString("00");
 		}
 	}
 

@@ -60,7 +60,7 @@ public class GalmeLor : MonoBehaviour
             yield return 1;
     }
 
-    private IEnumerator s()
+    private IEnumerator WaitOneRealSecond()
     {
         yield return StartCoroutine(WaitForRealSecondsIEnumerator(1f));
     }

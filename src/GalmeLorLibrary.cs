@@ -15,8 +15,8 @@ public class GalmeLorLibrary : MonoBehaviour {
     /// </summary>
     public static void MoveToLayer(Transform root, int layer) {
         root.gameObject.layer = layer;
-        foreach (Transform __child in root) {
-            MoveToLayer(__child, layer);
+        foreach (Transform child in root) {
+            MoveToLayer(child, layer);
         }
     }
     
@@ -66,7 +66,7 @@ public class GalmeLorLibrary : MonoBehaviour {
                     width = height;
                     height = Screen.width;
                 }
-                screenProportiesNormalizedFactor = 2.25f * ((float)width / (float)height) - 3f;
+                screenProportiesNormalizedFactor = 2.25f * ((float)width / height) - 3f;
             }
             return screenProportiesNormalizedFactor;
         }

@@ -479,9 +479,9 @@ public class GameDataManager : MonoBehaviour
         ObscuredPrefs.SetInt(key, val);
     }
 
-    public static int PlayerPrefsGetInt(string key, int val, bool isGlobal = false, bool forceUseLocalTime = false)
+    public static int PlayerPrefsGetInt(string key, int defVal, bool isGlobal = false, bool forceUseLocalTime = false)
     {
-        return ObscuredPrefs.GetInt(key, val);
+        return ObscuredPrefs.GetInt(key, defVal);
     }
 
     public static void PlayerPrefsSetString(string key, string val)
@@ -489,9 +489,9 @@ public class GameDataManager : MonoBehaviour
         ObscuredPrefs.SetString(key, val);
     }
 
-    public static string PlayerPrefsGetString(string key, string val)
+    public static string PlayerPrefsGetString(string key, string defVal)
     {
-        return ObscuredPrefs.GetString(key, val);
+        return ObscuredPrefs.GetString(key, defVal);
     }
 
 

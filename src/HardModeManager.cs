@@ -102,10 +102,10 @@ public class HardModeManager : MonoBehaviour
         List<Brick> tmpBricks = new List<Brick>();
         for (int i = 0; i < bricksParent.transform.childCount; i++)
         {
-            Brick b = bricksParent.transform.GetChild(i).GetComponent<Brick>();
-            if (b != null)
+            Brick brick = bricksParent.transform.GetChild(i).GetComponent<Brick>();
+            if (brick != null)
             {
-                tmpBricks.Add(b);
+                tmpBricks.Add(brick);
             }
         }
 

@@ -86,10 +86,10 @@ public class LanguageManager : MonoBehaviour
         buttonEnabled = new Image[buttonsParent.childCount];
         for (int i = 0; i < buttonsParent.childCount; i++)
         {
-            var t = buttonsParent.GetChild(i);
-            buttonEnabled[i] = t.FindChild("LangEnabled").GetComponent<Image>();
+            var button = buttonsParent.GetChild(i);
+            buttonEnabled[i] = button.FindChild("LangEnabled").GetComponent<Image>();
 
-            var txtDescription = t.FindChild("TxtDescription").GetComponent<Text>();
+            var txtDescription = button.FindChild("TxtDescription").GetComponent<Text>();
             txtDescription.text = languageNativeNames[i];
         }
 

@@ -51,7 +51,7 @@ public class MaterialManager : MonoBehaviour
         PrepareFbxSceneElements();
     }
 
-    void HandleOnLevelLoadIsDone(int debug)
+    void HandleOnLevelLoadIsDone(int levelID)
     {
         var materialChanger = FindObjectOfType<MaterialChanger>();
         SkinnedMeshesPrepared = materialChanger != null;

@@ -247,11 +247,11 @@ public class MenuLevelObject : MonoBehaviour
                 lockClosed.color = col;
 
                 RectTransform me = GetComponent<RectTransform>();
-                Vector2 pos1 = lockPosition;
+                Vector2 lockPos = lockPosition;
                 // Slides the lock from its authored x towards the card's horizontal centre; at
                 // value 0.5 with lock x 100 on a 1000-wide card, x becomes 300.
-                pos1.x = lockPosition.x + ((me.sizeDelta.x / 2f) - lockPosition.x) * value;
-                lockClosed.rectTransform.anchoredPosition = pos1;
+                lockPos.x = lockPosition.x + ((me.sizeDelta.x / 2f) - lockPosition.x) * value;
+                lockClosed.rectTransform.anchoredPosition = lockPos;
 
                 Color colDimmer = lockedLevelOpen.GetComponent<Image>().color;
                 colDimmer.a = 0.65f - value * 0.65f;
@@ -259,23 +259,23 @@ public class MenuLevelObject : MonoBehaviour
             }
         }
 
-        Color col1 = levelName.color;
-        col1.a = 0.7f + (value * 0.3f);
-        levelName.color = col1;
+        Color nameColor = levelName.color;
+        nameColor.a = 0.7f + (value * 0.3f);
+        levelName.color = nameColor;
 
         // The name drops 143 units when the card is above the board's origin and 98 below, scaled
         // by how far value is from 1.
         if (pos.y > 0)
         {
-            Vector2 pos1 = namePosition;
-            pos1.y = pos1.y - (1 - value) * 143f;
-            levelName.rectTransform.anchoredPosition = pos1;
+            Vector2 namePos = namePosition;
+            namePos.y = namePos.y - (1 - value) * 143f;
+            levelName.rectTransform.anchoredPosition = namePos;
         }
         else
         {
-            Vector2 pos1 = namePosition;
-            pos1.y = pos1.y - (1 - value) * 98f;
-            levelName.rectTransform.anchoredPosition = pos1;
+            Vector2 namePos = namePosition;
+            namePos.y = namePos.y - (1 - value) * 98f;
+            levelName.rectTransform.anchoredPosition = namePos;
         }
     }
 
@@ -633,7 +633,7 @@ public class MenuLevelObject : MonoBehaviour
         bool isDark = darkModeSwitch.state == DarkModeSwitch.State.dark ? true : false;
 
         //crowns and progress
-        int num = GameDataManager.Instance.GetLevelCrowns(levelID, isDark);
+        int crownCount = GameDataManager.Instance.GetLevelCrowns(levelID, isDark);
 
         bool lockCrowns = false;
         // Crowns are shown only for a level at 100% progress; below that every holder is off
@@ -654,7 +654,7 @@ public class MenuLevelObject : MonoBehaviour
             }
             else
             {
-                if (i < num)
+                if (i < crownCount)
                 {
                     crownHolders[i].SetEnabled(true);
                 }

@@ -67,7 +67,6 @@ public class AutoplayerObject : MonoBehaviour {
 	IEnumerator AutoplayCoroutine () {	
 		int index = -1;
 		bool run = true;
-		float tmpTime = 0f;
 		// Planned times count from the game time at start, not from zero.
 		float startTime = GameTimer.Instance.GameTime;
 		

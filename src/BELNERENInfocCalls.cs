@@ -540,10 +540,9 @@ public static class BELNERENInfocCalls {
         keyValuePairs.Add("player_level", player_level.ToString());
         keyValuePairs.Add("ball_name", ball_name);
         keyValuePairs.Add("hat_name", hat_name);
-        // The cast to object does not protect against null: calling ToString on a null ball_number
-        // or hat_number throws a NullReferenceException.
-        keyValuePairs.Add("ball_number", ((object)ball_number).ToString());
-        keyValuePairs.Add("hat_number", ((object)hat_number).ToString());
+        // Calling ToString on a null ball_number or hat_number throws a NullReferenceException.
+        keyValuePairs.Add("ball_number", ball_number.ToString());
+        keyValuePairs.Add("hat_number", hat_number.ToString());
         BELNERENProvider.SendEvent(DANCINGBALL_GAMES_SKINS, keyValuePairs);
     }
 

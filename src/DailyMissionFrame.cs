@@ -204,7 +204,7 @@ public class DailyMissionFrame : MonoBehaviour {
     /// </summary>
     private float GetProgress()
     {
-        return (float)count / (float)triggerCounterValue[(int)type];
+        return (float)count / triggerCounterValue[(int)type];
     }
 
     public void OnClick()

@@ -26,12 +26,11 @@ public class DebugStartFrom : MonoBehaviour
             {
                 // Middle of step i, e.g. step 3 at 0.4 s gives 1.4 s. A time of 0 marks a step
                 // that needs no input.
-                times[i] = ((float)i) * GameTimer.Instance.currentStepInterval + GameTimer.Instance.currentStepInterval * 0.5f;
+                times[i] = i * GameTimer.Instance.currentStepInterval + GameTimer.Instance.currentStepInterval * 0.5f;
             }
         }
         int index = -1;
         bool run = true;
-        float tmpTime = 0;
         float startTime = Time.time;
         do
         {

@@ -49,7 +49,7 @@ public class EnergyManager : MonoBehaviour
 	/// bypass check. With bypassEnergyManager set, the balance is still reported but the labels and
 	/// the run-out event are skipped.
 	/// </summary>
-	public int CurrentEnergy { set  { currentEnergy = value;  if (currentState == State.infinite) ExponeaManager.Instance.UpdateGameState(ExponeaManager.GameStateParameters.life_balance, -1); else  ExponeaManager.Instance.UpdateGameState(ExponeaManager.GameStateParameters.life_balance, currentEnergy); if (bypassEnergyManager) return; for (int i = 0; i < energyCountTxt.Length; i++) { energyCountTxt[i].text = currentEnergy + "/" + ParametersFromConfig.GAME_START_ENERGY; } if ((int)currentEnergy == 0) ExponeaManager.Instance.TrackEvent(ExponeaManager.Event.run_out_of_lives); } get { return currentEnergy; }}
+	public int CurrentEnergy { set  { currentEnergy = value;  if (currentState == State.infinite) ExponeaManager.Instance.UpdateGameState(ExponeaManager.GameStateParameters.life_balance, -1); else  ExponeaManager.Instance.UpdateGameState(ExponeaManager.GameStateParameters.life_balance, currentEnergy); if (bypassEnergyManager) return; for (int i = 0; i < energyCountTxt.Length; i++) { energyCountTxt[i].text = currentEnergy + "/" + ParametersFromConfig.GAME_START_ENERGY; } if (currentEnergy == 0) ExponeaManager.Instance.TrackEvent(ExponeaManager.Event.run_out_of_lives); } get { return currentEnergy; }}
 	public Text[] energyCountTxt;
 	public Text[] timeToNextEnergyIncreaseTxt;
 	#endregion

@@ -90,7 +90,7 @@ public class GalmeLor : MonoBehaviour
                     screenWidth = screenHeight;
                     screenHeight = Screen.width;
                 }
-                screenProportiesNormalizedFactor = 2.25f * ((float)screenWidth / (float)screenHeight) - 3;
+                screenProportiesNormalizedFactor = 2.25f * ((float)screenWidth / screenHeight) - 3;
             }
             return screenProportiesNormalizedFactor;
         }

@@ -56,8 +56,7 @@ public class NewPlayerGiftControler : MonoBehaviour
         {            
             // Stored as an int under "npgcrt"; a missing key means the hearts gift is still
             // pending.
-            int rt = PlayerPrefs.GetInt("npgcrt", (int)RewardType.hearts);
-            return (RewardType)rt;
+            return (RewardType)PlayerPrefs.GetInt("npgcrt", (int)RewardType.hearts);
         }
         
         set

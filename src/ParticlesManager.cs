@@ -50,7 +50,7 @@ public class ParticlesManager : MonoBehaviour {
                 diamondAnimBuffer[i] = firstDiamondAnim;
             }
             else {
-                diamondAnimBuffer[i] = ((GameObject)Instantiate(firstDiamondAnim.gameObject)).GetComponent<DiamondAnim>();
+                diamondAnimBuffer[i] = Instantiate(firstDiamondAnim.gameObject).GetComponent<DiamondAnim>();
             }
             diamondAnimBuffer[i].transform.SetParent(transform);
         }
@@ -62,7 +62,7 @@ public class ParticlesManager : MonoBehaviour {
                 particlesTextBuffer[i] = firstParticlesText;
             }
             else {
-                particlesTextBuffer[i] = ((GameObject)Instantiate(firstParticlesText.gameObject)).GetComponent<ParticlesText>();
+                particlesTextBuffer[i] = Instantiate(firstParticlesText.gameObject).GetComponent<ParticlesText>();
             }
             particlesTextBuffer[i].transform.SetParent(transform);
         }
@@ -74,7 +74,7 @@ public class ParticlesManager : MonoBehaviour {
                 spriteParticleAnimBuffer[i] = firstSpriteParticleAnim;
             }
             else {
-                spriteParticleAnimBuffer[i] = ((GameObject)Instantiate(firstSpriteParticleAnim.gameObject)).GetComponent<SpriteParticleAnim>();
+                spriteParticleAnimBuffer[i] = Instantiate(firstSpriteParticleAnim.gameObject).GetComponent<SpriteParticleAnim>();
             }
             spriteParticleAnimBuffer[i].transform.SetParent(transform);
         }

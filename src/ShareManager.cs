@@ -91,22 +91,17 @@ public class ShareManager : MonoBehaviour
     public void ButtonDown_ShareButtonEndScreen()
     {
 
-        string up;
-        string uv;
 
     }
 
     public void ButtonDown_ShareButtonLevelSelect()
     {        
-        string up;
-        string uv;
 
        
     }
 
     public void ButtonDown_ShareButtonShop()
     {
-        string up;
                
     }
 

@@ -45,7 +45,6 @@ public static class Utils
         // Fixed en-US culture so grouping is always commas whatever the device locale: 1234567
         // becomes "1,234,567".
         CultureInfo numberFormat = new CultureInfo("en-us");
-        string output = value.ToString("N0", numberFormat);
-        return output;
+        return value.ToString("N0", numberFormat);
     }
 }

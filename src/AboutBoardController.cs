@@ -70,7 +70,7 @@ public class AboutBoardController : MonoBehaviour
         for (int i = 0; i < tabs.Length; i++)
             tabs[i].HideImmediately();
 
-        SetTab(0);
+        SetTab((int)Tab.firstPage);
     }
 
     public void Hide()

@@ -251,8 +251,8 @@ public class HardModeManager : MonoBehaviour
             changedLevelMaterials[i].SetColor("_FadeCol", Color.white);            
             changedLevelMaterials[i].SetVector("_Center", ballParent.position);
             // The shader gets squared distances, e.g. 80 becomes 6400 and 200 becomes 40000.
-            changedLevelMaterials[i].SetFloat("_DistNear", 80f * 80f);
-            changedLevelMaterials[i].SetFloat("_DistFar", 200f * 200f);
+            changedLevelMaterials[i].SetFloat("_DistNear", FadeDistanceNear * FadeDistanceNear);
+            changedLevelMaterials[i].SetFloat("_DistFar", FadeDistanceFar * FadeDistanceFar);
         }
     }
 

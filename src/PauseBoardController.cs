@@ -69,7 +69,7 @@ public class PauseBoardController : MonoBehaviour
         {
             // Waits in real time, so the countdown advances regardless of Time.timeScale while the
             // game is paused.
-            yield return new WaitForSecondsRealtime(1);
+            yield return new WaitForSecondsRealtime(intervalTme);
             if (i == 1)
             {
                 myTxt0.text = string.Empty;
